@@ -812,12 +812,12 @@ namespace Chic_Main
 
 			// Four black copies offset by one pixel diagonally give the text a 1-pixel outline,
 			// and the coloured copy is drawn on top of them.
-			dc.DrawString(content, Font.FromLogFont(lf), new SolidBrush(Color.Black), stringRect, fmt);
-			dc.DrawString(content, Font.FromLogFont(lf), new SolidBrush(Color.Black), stringRect1, fmt);
-			dc.DrawString(content, Font.FromLogFont(lf), new SolidBrush(Color.Black), stringRect2, fmt);
-			dc.DrawString(content, Font.FromLogFont(lf), new SolidBrush(Color.Black), stringRect3, fmt);
+			dc.DrawString(content, lf.ToFont(), new SolidBrush(Color.Black), stringRect, fmt);
+			dc.DrawString(content, lf.ToFont(), new SolidBrush(Color.Black), stringRect1, fmt);
+			dc.DrawString(content, lf.ToFont(), new SolidBrush(Color.Black), stringRect2, fmt);
+			dc.DrawString(content, lf.ToFont(), new SolidBrush(Color.Black), stringRect3, fmt);
 
-			dc.DrawString(content, Font.FromLogFont(lf), new SolidBrush(color), stringRect4, fmt);
+			dc.DrawString(content, lf.ToFont(), new SolidBrush(color), stringRect4, fmt);
 
 			g_frm.DrawImage(bmp, 0, 0);
 		}

@@ -232,11 +232,11 @@ namespace Chic_Main
 			FrmtDrawString.LineAlignment = StringAlignment.Center;  
 			// Four black copies offset one pixel diagonally, then the coloured text on top, give
 			// the digits a dark outline.
-			offFMTFreqDC.DrawString(content,Font.FromLogFont(logFont),new SolidBrush(Color.Black),rect,FrmtDrawString);
-			offFMTFreqDC.DrawString(content,Font.FromLogFont(logFont),new SolidBrush(Color.Black),rect1,FrmtDrawString);
-			offFMTFreqDC.DrawString(content,Font.FromLogFont(logFont),new SolidBrush(Color.Black),rect2,FrmtDrawString);
-			offFMTFreqDC.DrawString(content,Font.FromLogFont(logFont),new SolidBrush(Color.Black),rect3,FrmtDrawString);
-			offFMTFreqDC.DrawString(content,Font.FromLogFont(logFont),new SolidBrush(color),rect4,FrmtDrawString);
+			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(Color.Black),rect,FrmtDrawString);
+			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(Color.Black),rect1,FrmtDrawString);
+			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(Color.Black),rect2,FrmtDrawString);
+			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(Color.Black),rect3,FrmtDrawString);
+			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(color),rect4,FrmtDrawString);
 
 			// The whole picture is built in the off-screen bitmap first and copied to the target
 			// in one draw.

@@ -190,7 +190,7 @@ namespace Chic_Main
     /// The buffer is always 4 bytes, so cbData must be at least 4 or the copy runs past the
     /// allocation. lpData fills only the first byte and must be 0..255, or Convert.ToByte throws.
     /// </summary>
-    private void SendMsg2GiNi(IntPtr hWndDest, int dwData, int cbData, int lpData)
+    internal static void SendMsg2GiNi(IntPtr hWndDest, int dwData, int cbData, int lpData)
     {
       COPYDATASTRUCT CopyData;
       CopyData.dwData = dwData;
@@ -426,7 +426,7 @@ namespace Chic_Main
       StringFormat cf = new StringFormat();
       cf.Alignment = StringAlignment.Near;
 
-      g.DrawString(contents, Font.FromLogFont(contentFont), new SolidBrush(Color.White), rcDraw, cf);
+      g.DrawString(contents, contentFont.ToFont(), new SolidBrush(Color.White), rcDraw, cf);
     }
 
   }

@@ -517,7 +517,7 @@ namespace Chic_Main
 			StringFormat sf = new StringFormat();
 			sf.Alignment = StringAlignment.Near;
 
-			offProgContentDC.DrawString(content, Font.FromLogFont(lf), new SolidBrush(g_color), r, sf);
+			offProgContentDC.DrawString(content, lf.ToFont(), new SolidBrush(g_color), r, sf);
 			g.DrawImage(offProgContentBmp, 0, 0);
 		}
 		#endregion
@@ -591,7 +591,7 @@ namespace Chic_Main
 			DrawContent(g_content_graphic, 25, "업그레이드 파일들을 점검하고 있습니다...", 0, 0, pb_progress_contents.Width, pb_progress_contents.Height);
 
 			ProcessStartInfo psi = new ProcessStartInfo(g_destination + @"\Chic_FWUG.exe", "/b");
-			Process p = new Process();
+			System.Diagnostics.Process p = new System.Diagnostics.Process();
 			p.StartInfo = psi;
 			p.Start();
 		}
@@ -606,7 +606,7 @@ namespace Chic_Main
 			DrawContent(g_content_graphic, 25, "업그레이드 파일들을 점검하고 있습니다...", 0, 0, pb_progress_contents.Width, pb_progress_contents.Height);
 
 			ProcessStartInfo psi = new ProcessStartInfo(g_destination + @"\Chic_FWUG.exe", "/k");
-			Process p = new Process();
+			System.Diagnostics.Process p = new System.Diagnostics.Process();
 			p.StartInfo = psi;
 			p.Start();
 		}
@@ -756,7 +756,7 @@ namespace Chic_Main
 		private void CheckProcess()
 		{
 			g_process_list.Clear();
-			g_processes = System.Diagnostics.Process.GetProcesses();
+			g_processes = Process.GetProcesses();
 
 			foreach (Process p in g_processes)
 			{
@@ -1406,7 +1406,7 @@ namespace Chic_Main
 
 				StringFormat sf = new StringFormat();
 				sf.Alignment = StringAlignment.Near;
-				g.DrawString(Version, Font.FromLogFont(lf), new SolidBrush(g_color), r, sf);
+				g.DrawString(Version, lf.ToFont(), new SolidBrush(g_color), r, sf);
 			}
 		}
 
@@ -1443,7 +1443,7 @@ namespace Chic_Main
 				{
 					// taskbar.exe가 실행중이 아님
 					ProcessStartInfo psi = new ProcessStartInfo("windows\\explorer.exe", null);
-					Process proc = new Process();
+					System.Diagnostics.Process proc = new System.Diagnostics.Process();
 					proc.StartInfo = psi;
 					proc.Start();
 				}
@@ -1451,7 +1451,7 @@ namespace Chic_Main
 				System.Threading.Thread.Sleep(1000);
 
 				ProcessStartInfo psi2 = new ProcessStartInfo("windows\\explorer.exe", null);
-				Process proc2 = new Process();
+				System.Diagnostics.Process proc2 = new System.Diagnostics.Process();
 				proc2.StartInfo = psi2;
 				proc2.Start();
 				g_correct_count = 0;
@@ -1477,6 +1477,7 @@ namespace Chic_Main
 				{
 					g_hidden_correct_count = 0;
 					HiddenVerDlg dlg = new HiddenVerDlg();
+					dlg.StartPosition = FormStartPosition.Manual;
 					dlg.Show();
 				}
 			}

@@ -60,3 +60,53 @@ namespace Chic_Main
     
       
 }
+
+namespace Chic_Main
+{
+    /// <summary>
+    /// The icons of files, kept in one image list of the given size; each file's icon is added
+    /// once.
+    /// </summary>
+    public class SysImageList
+    {
+        public System.Windows.Forms.ImageList ImageList = new System.Windows.Forms.ImageList();
+        private System.Collections.Generic.Dictionary<string, int> g_index = new System.Collections.Generic.Dictionary<string, int>();
+
+        public SysImageList(SysImageListSize size)
+        {
+            int side = size == SysImageListSize.smallIcons ? 16 : size == SysImageListSize.largeIcons ? 32 : 48;
+            ImageList.ImageSize = new System.Drawing.Size(side, side);
+        }
+
+        /// <summary>
+        /// forceLoadFromDisk takes the icon from the file itself; otherwise files of one
+        /// extension share the icon of the first one.
+        /// </summary>
+        public int IconIndex(string fileName, bool forceLoadFromDisk)
+        {
+            string key = forceLoadFromDisk ? fileName : System.IO.Path.GetExtension(fileName);
+            int index;
+            if (!g_index.TryGetValue(key, out index))
+            {
+                index = ImageList.Images.Count;
+                ImageList.Images.Add(System.Drawing.Icon.ExtractAssociatedIcon(fileName));
+                g_index[key] = index;
+            }
+            return index;
+        }
+    }
+
+    public class SysImageListHelper
+    {
+        /// <summary>
+        /// Gives the list view the image list for its items, or for their states.
+        /// </summary>
+        public static void SetListViewImageList(IntPtr hwnd, System.Windows.Forms.ListView listView, SysImageList sysImageList, bool forStateImages)
+        {
+            if (forStateImages)
+                listView.StateImageList = sysImageList.ImageList;
+            else
+                listView.SmallImageList = sysImageList.ImageList;
+        }
+    }
+}

@@ -498,7 +498,7 @@ namespace FenvaLia
 			StringFormat sf = new StringFormat();
 			sf.Alignment = horizon;
 			sf.LineAlignment = vetical;
-			g.DrawString(content, Font.FromLogFont(lf), new SolidBrush(Color.LightGray), r, sf);
+			g.DrawString(content, lf.ToFont(), new SolidBrush(Color.LightGray), r, sf);
 		}
 
 		private void pb_caption_value_Paint(object sender, System.Windows.Forms.PaintEventArgs e)

@@ -339,6 +339,7 @@ namespace FenvaLia
             IntPtr hdc = g.GetHdc();
             Init(this.pb_screen.Handle, hdc, pb_screen.Left, pb_screen.Top, pb_screen.Width, pb_screen.Height,Screen.PrimaryScreen.Bounds.Width ,Screen.PrimaryScreen.Bounds.Height ,
                 g_caption, g_fontsize, g_language);
+            g.ReleaseHdc(hdc);
             init_timer.Enabled = true;
         }
 
@@ -665,7 +666,7 @@ namespace FenvaLia
             sf.Alignment = horizon;
             sf.LineAlignment = vetical;
 
-            g.DrawString(content, (Font.FromLogFont(lf)), new SolidBrush(color), rect, sf);
+            g.DrawString(content, (lf.ToFont()), new SolidBrush(color), rect, sf);
         }
 
         /// <summary>
@@ -754,7 +755,7 @@ namespace FenvaLia
             DirectoryInfo root = new DirectoryInfo(path);
 
             //파일 최상단 폴더가 루트폴더 인 경우
-            if (root.FullName == "\\")
+            if (root.Parent == null)
             {
                 ResetDraw();
                 CheckRootPath();
@@ -1577,6 +1578,7 @@ namespace FenvaLia
             // model ID compared below, a companion executable beside this one is started too.
             if (h == IntPtr.Zero)
             {
+                g_NAVI_path = new Chic_Main.SettingInfo().g_setting_info.pathNavi;
                 FileInfo navi_file = new FileInfo(g_NAVI_path);
                 if (navi_file.Exists)
                 {
@@ -1976,7 +1978,7 @@ namespace FenvaLia
                     DirectoryInfo tmpdir = new DirectoryInfo(item.path);
 
                     //파일 최상단 폴더가 루트폴더 인 경우
-                    if (tmpdir.Parent.FullName == "\\")
+                    if (tmpdir.Parent.Parent == null)
                     {
                         CheckRootPath();
                     }
@@ -3778,7 +3780,7 @@ namespace FenvaLia
                         String path = null;
 
                         //파일 최상단 폴더가 루트폴더 인 경우
-                        if (tmpdir.Parent.FullName == "\\")
+                        if (tmpdir.Parent.Parent == null)
                         {
                             CheckRootPath();
                             return;

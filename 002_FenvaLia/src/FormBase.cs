@@ -22,7 +22,7 @@ namespace FenvaLia
             lf.Quality = Microsoft.WindowsCE.Forms.LogFontQuality.AntiAliased;
             // The title is drawn at x=37 and y=5+2=7 from the form's top-left, over the
             // background. A null content draws nothing rather than throwing.
-            e.Graphics.DrawString(content, Font.FromLogFont(lf), new SolidBrush(Color.White), 37, 5 + 2);
+            e.Graphics.DrawString(content, lf.ToFont(), new SolidBrush(Color.White), 37, 5 + 2);
         }
         public System.Drawing.Image BackgroundImage
         {

@@ -93,7 +93,7 @@ namespace FenvaLia
 			StringFormat sf = new StringFormat();
 			sf.Alignment = horizon;
 			sf.LineAlignment = vetical;
-			g.DrawString(content, Font.FromLogFont(logfont), new SolidBrush(Color.LightGray), rect, sf);
+			g.DrawString(content, logfont.ToFont(), new SolidBrush(Color.LightGray), rect, sf);
 		}
 		private void timer1_Tick(object sender, EventArgs e)
 		{
@@ -111,7 +111,7 @@ namespace FenvaLia
 						rem = "USB Disk";
 
 					DirectoryInfo root = new DirectoryInfo(info.path);
-					if ((g_opt == 0 && comp == "SDM") || (g_opt == 1 && comp == "USB") || root.Parent.Name == "\\")
+					if ((g_opt == 0 && comp == "SDM") || (g_opt == 1 && comp == "USB") || root.Parent.Parent == null)
 					{
 						main.ResetDraw();
 						main.CheckRootPath();

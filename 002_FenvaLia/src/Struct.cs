@@ -26,3 +26,68 @@ namespace FenvaLia
         public string path;
     }
 }
+
+namespace FenvaLia
+{
+    /// <summary>
+    /// What the player asks of the decoder: play, pause, or redraw the normal or full screen.
+    /// </summary>
+    public enum DLL_MSG
+    {
+        MsgPlay,
+        MsgPause,
+        MsgNormalRefreshScreen,
+        MsgFullRefreshScreen
+    }
+
+    /// <summary>
+    /// What the navigation program asks of the player (SetPIP): the half layout, the enlarged
+    /// one, or the end of the picture-in-picture.
+    /// </summary>
+    public enum RUN_PIP
+    {
+        NORMAL,
+        ENLARGE,
+        RELEASE
+    }
+
+    /// <summary>
+    /// What the player asks of the navigation program (SendPIPMsg).
+    /// </summary>
+    public enum RUN_PIP_STATUS
+    {
+        RUN_HALF_PIP_STATUS,
+        RELEASE_HALF_PIP_STATUS,
+        RELEASE_PIP_STATUS
+    }
+
+    /// <summary>
+    /// The navigation program's answer to a picture-in-picture request.
+    /// </summary>
+    public enum PIP_STATUS
+    {
+        PIP_NO_ERROR,
+        PIP_NOT_SUPPORTED
+    }
+
+    /// <summary>
+    /// INFOSTRUCT.type: a folder or storage, or a movie file.
+    /// </summary>
+    public enum TYPE
+    {
+        TP_DIR,
+        TP_FILE
+    }
+
+    /// <summary>
+    /// INFOSTRUCT.status: none, pressed, selected; a folder to open again after its storage
+    /// changed is selected.
+    /// </summary>
+    public enum STATUS
+    {
+        ST_NONE,
+        ST_PUSH,
+        ST_SELECT,
+        ST_REOPEN = ST_SELECT
+    }
+}

@@ -126,6 +126,7 @@ namespace FenvaLia
             SaveCautionInfo();
             // The player receives this form, so the dialog is hidden rather than closed.
             FenvaLia chic = new FenvaLia(this);
+            chic.StartPosition = FormStartPosition.Manual;
             chic.Show();
             msg.Dispose();
             this.Text = "WarnlingDlg";

@@ -1,0 +1,94 @@
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.WindowsCE.Forms;
+
+namespace FenvaLia
+{
+    /// <summary>
+    /// The movie player's message window, titled "FenvaLia": it sends the player's messages and
+    /// receives what the decoder reports and what the shell broadcasts.
+    /// </summary>
+    public class MsgWindow : MessageWindow
+    {
+        [DllImport("coredll.dll")]
+        static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+        [DllImport("coredll.dll")]
+        static extern int SendMessage(IntPtr hwnd, uint msg, int wParam, int lParam);
+        [DllImport("coredll.dll")]
+        static extern int PostMessage(IntPtr hwnd, uint msg, int wParam, int lParam);
+        [DllImport("SysCtrl.dll")]
+        static extern uint SYS_GetAudioMute();
+
+        /// <summary>
+        /// The navigation program's answer to the last picture-in-picture request (PIP_STATUS).
+        /// </summary>
+        public int g_GiNiInitStatus = (int)PIP_STATUS.PIP_NO_ERROR;
+        private FenvaLia main;
+
+        public MsgWindow(WarningDlg warndlg)
+        {
+            this.Text = "FenvaLia";
+        }
+
+        public MsgWindow(FenvaLia main)
+        {
+            this.main = main;
+            this.Text = "FenvaLia";
+        }
+
+        public void SendMsg(IntPtr hwnd, int msg, int wParam, int lParam)
+        {
+            SendMessage(hwnd, (uint)msg, wParam, lParam);
+        }
+
+        public void SendPIPMsg(int opt)
+        {
+            PostMessage(FindWindow(null, "GiNi"), Chic_Main.inter_comm.MSG_INTER_PIP_REQUEST, opt, 0);
+        }
+
+        protected override void WndProc(ref Message m)
+        {
+            if (main == null)
+            {
+                return;
+            }
+            int wParam = (int)m.WParam;
+            switch (m.Msg)
+            {
+                case Chic_Main.inter_comm.MSG_INTER_MOVIE_TOTALTIME:
+                    main.g_mHour = wParam / 3600;
+                    main.g_mMinute = wParam % 3600 / 60;
+                    main.g_mSecond = wParam % 60;
+                    main.DrawTotTime();
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_MOVIE_ANTIFLICKER:
+                    main.DrawAntiFlicker();
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_SETTING_CHANGED:
+                    main.DrawMuteStatus((int)SYS_GetAudioMute());
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_SETTING_SETFMT:
+                case Chic_Main.inter_comm.MSG_INTER_SETTING_FMTCHANGED:
+                    main.DrawFMTStatus(wParam);
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_SETTING_VOLUMEUP:
+                case Chic_Main.inter_comm.MSG_INTER_SETTING_VOLUMEDOWN:
+                    // A change the player made itself is drawn already.
+                    if (wParam != main.Handle.ToInt32())
+                    {
+                        main.CheckVolume();
+                        main.DrawMuteStatus((int)SYS_GetAudioMute());
+                    }
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_QUICKMENU_SELECT:
+                    // The shell's movie entry brings a hidden player back.
+                    if (wParam == 4)
+                    {
+                        main.Show();
+                        main.BringToFront();
+                    }
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+#!/usr/bin/env bash
+# Builds the native stand-ins, both programs, the managed stand-ins and the tests into out/.
+# "./build.sh test" then runs the tests under a virtual X display.
+set -e
+cd "$(dirname "$0")"
+mkdir -p out
+cc="gcc -shared -fPIC -O2 -Wall"
+$cc -o out/libcoredll.so stubs/native/coredll.c -lX11 -ldl -lpthread
+ln -sf libcoredll.so out/libCoredll.so
+ln -sf libcoredll.so out/libtoolhelp.so
+$cc -o out/libSysCtrl.so stubs/native/sysctrl.c
+$cc -o out/libFenvaLiaDLL.so stubs/native/fenvalia_dll.c -Lout -lcoredll -Wl,-rpath,'$ORIGIN'
+dotnet build Chic.slnx -v q -nologo
+if [ "$1" = test ]; then
+    export LD_LIBRARY_PATH="$PWD/out" MONO_IOMAP=all
+    xvfb-run -a -s "-screen 0 800x480x24" dotnet test tests/Chic.Tests --no-build -v q -nologo
+fi
