@@ -8,10 +8,11 @@ cc="gcc -shared -fPIC -O2 -Wall"
 $cc -o out/libcoredll.so stubs/native/coredll.c -lX11 -ldl -lpthread
 ln -sf libcoredll.so out/libCoredll.so
 ln -sf libcoredll.so out/libtoolhelp.so
+$cc -o out/libwincefs.so stubs/native/wincefs.c -ldl
 $cc -o out/libSysCtrl.so stubs/native/sysctrl.c
 $cc -o out/libFenvaLiaDLL.so stubs/native/fenvalia_dll.c -Lout -lcoredll -Wl,-rpath,'$ORIGIN'
 dotnet build Chic.slnx -v q -nologo
 if [ "$1" = test ]; then
-    export LD_LIBRARY_PATH="$PWD/out" MONO_IOMAP=all
+    export LD_LIBRARY_PATH="$PWD/out" MONO_IOMAP=all LD_PRELOAD="$PWD/out/libwincefs.so"
     xvfb-run -a -s "-screen 0 800x480x24" dotnet test tests/Chic.Tests --no-build -v q -nologo
 fi

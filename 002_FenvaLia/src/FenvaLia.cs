@@ -3648,6 +3648,7 @@ namespace FenvaLia
         private void pb_tottime_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
             DrawTotTime();
+            e.Graphics.DrawImage(offTotTimeBmp, 0, 0);
         }
 
         private void pb_curtime_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
@@ -3999,7 +4000,7 @@ namespace FenvaLia
             }
             
             INFOSTRUCT info = (INFOSTRUCT)g_cur_selected_item.Tag;
-            Graphics g = pb_fileinfo.CreateGraphics();
+            Graphics g = e.Graphics;
                 
             offTitleDC.DrawImage(g_fileinf_btm, 0, 0);
             DrawContent(offTitleDC, info.name, 16, Color.LightGray, StringAlignment.Near, StringAlignment.Center, 5, 0, offTitleBmp.Width, offTitleBmp.Height);

@@ -55,12 +55,14 @@ static int put(char *buf, const char *s)
     return 1;
 }
 
-int SYS_TcBootVersion(char *buf) { return put(buf, "stand-in 1.0"); }
+int SYS_TcBootVersion(char *buf) { return put(buf, "1.0"); }
 int SYS_TcBootDate(char *buf) { return put(buf, __DATE__ " " __TIME__); }
 int SYS_NKDate(char *buf) { return put(buf, __DATE__ " " __TIME__); }
 
 int SYS_NKVersion(char *buf)
 {
     struct utsname u;
-    return put(buf, uname(&u) == 0 ? u.release : "unknown");
+    if (uname(&u) != 0) return put(buf, "unknown");
+    u.release[strcspn(u.release, "-")] = 0;
+    return put(buf, u.release);
 }
