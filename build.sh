@@ -13,6 +13,10 @@ $cc -o out/libSysCtrl.so stubs/native/sysctrl.c
 $cc -o out/libFenvaLiaDLL.so stubs/native/fenvalia_dll.c -Lout -lcoredll -Wl,-rpath,'$ORIGIN'
 dotnet build Chic.slnx -v q -nologo
 if [ "$1" = test ]; then
-    export LD_LIBRARY_PATH="$PWD/out" MONO_IOMAP=all LD_PRELOAD="$PWD/out/libwincefs.so"
+    # The tests get a device of their own: registry, state and storage folders.
+    export WINCE_STATE=$(mktemp -d) NAND=NandFlash_T SD=SDMMC_T USB=USBDisk_T
+    export MONO_REGISTRY_PATH=$WINCE_STATE/registry
+    stubs/device-setup.sh
+    export LD_LIBRARY_PATH=/windows MONO_PATH=/windows MONO_IOMAP=all LD_PRELOAD=/windows/libwincefs.so
     xvfb-run -a -s "-screen 0 800x480x24" dotnet test tests/Chic.Tests --no-build -v q -nologo
 fi

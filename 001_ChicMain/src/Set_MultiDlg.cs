@@ -242,7 +242,7 @@ namespace Chic_Main
                 case "sub_muteon":      // Mute On
                     if (hwnd != IntPtr.Zero)
                     {
-                        SendMessage(hwnd, WM_USER + 2, 0, 0);
+                        SendMessage(hwnd, (uint)MsgWindow.Msg.WM_MUTE_CMD, 0, 0);
                     }
                     SetMute();
                     break;
@@ -252,7 +252,7 @@ namespace Chic_Main
                     {
                         if (hwnd != IntPtr.Zero)
                         {
-                            SendMessage(hwnd, WM_USER + 3, 0, 0);
+                            SendMessage(hwnd, (uint)MsgWindow.Msg.WM_UNMUTE_CMD, 0, 0);
                         }
                         SetUnmute();
                     }
@@ -296,7 +296,7 @@ namespace Chic_Main
                     {
                         if (hwnd != IntPtr.Zero)
                         {
-                            SendMessage(hwnd, WM_USER + 1, 0, 0);
+                            SendMessage(hwnd, (uint)MsgWindow.Msg.WM_QUICK_MENU_CMD, 0, 0);
                         }
                     }
                     break;
@@ -1098,7 +1098,7 @@ namespace Chic_Main
 			hwnd = FindWindow(null, "Chic_Main_MsgWindow");
 			if (hwnd != IntPtr.Zero)
 			{
-				SendMessage(hwnd, WM_USER + 3, 0, 0);
+				SendMessage(hwnd, (uint)MsgWindow.Msg.WM_UNMUTE_CMD, 0, 0);
 			}
 
 			System.Threading.Thread.Sleep(2000);
@@ -1326,7 +1326,7 @@ namespace Chic_Main
 			IntPtr hwnd = FindWindow(null, "Chic_Main_MsgWindow");
 			if (hwnd != IntPtr.Zero)
 			{
-				SendMessage(hwnd, WM_USER + 1, 1, 0);
+				SendMessage(hwnd, (uint)MsgWindow.Msg.WM_QUICK_MENU_DESTROY, 1, 0);
 			}
 			
 			msg.Dispose();

@@ -474,7 +474,7 @@ static int process_name(pid_t pid, char *out, size_t n)
         if (l > 4 && !strcasecmp(a + l - 4, ".exe")) { pick = a; break; }
     }
     const char *base = strrchr(pick, '/');
-    snprintf(out, n, "%s", base ? base + 1 : pick);
+    snprintf(out, n, "%.259s", base ? base + 1 : pick);
     return 1;
 }
 

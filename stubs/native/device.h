@@ -21,7 +21,7 @@ typedef struct {
 } wce_device;
 
 /* Folder that holds the device state, the window registry and the device log. */
-static const char *wce_root(void)
+static inline const char *wce_root(void)
 {
     static char root[256];
     if (!root[0]) {
@@ -32,7 +32,7 @@ static const char *wce_root(void)
     return root;
 }
 
-static wce_device *wce_dev(void)
+static inline wce_device *wce_dev(void)
 {
     static wce_device *dev;
     if (!dev) {
@@ -54,7 +54,7 @@ static wce_device *wce_dev(void)
 }
 
 /* What the device only reports (reboot, touch calibration) goes to stderr and device.log. */
-static void wce_report(const char *what)
+static inline void wce_report(const char *what)
 {
     char path[300];
     snprintf(path, sizeof path, "%s/device.log", wce_root());

@@ -1,0 +1,198 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Chic.Tests
+{
+    /// <summary>
+    /// The device the tests run on, which the test command sets up with stubs/device-setup.sh: a
+    /// registry, a device state and storage folders of their own (named in $NAND, $SD and $USB),
+    /// and one UI thread with a message loop on which every form is made and used.
+    /// </summary>
+    public static class Device
+    {
+        public static readonly string Nand = Environment.GetEnvironmentVariable("NAND");
+        public static readonly string Sd = Environment.GetEnvironmentVariable("SD");
+        public static readonly string Usb = Environment.GetEnvironmentVariable("USB");
+        public static readonly string State = Environment.GetEnvironmentVariable("WINCE_STATE");
+        static Control ui;
+
+        [DllImport("coredll.dll")]
+        public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+        [DllImport("coredll.dll")]
+        public static extern int SendMessage(IntPtr hwnd, uint msg, int wParam, int lParam);
+        [DllImport("coredll.dll")]
+        public static extern int PostMessage(IntPtr hwnd, uint msg, int wParam, int lParam);
+        [DllImport("coredll.dll")]
+        public static extern int waveOutGetVolume(IntPtr hwo, out uint volume);
+        [DllImport("SysCtrl.dll")]
+        public static extern uint SYS_GetVolume();
+        [DllImport("SysCtrl.dll")]
+        public static extern uint SYS_GetAudioMute();
+        [DllImport("SysCtrl.dll")]
+        public static extern uint SYS_GetBrightness();
+        [DllImport("SysCtrl.dll")]
+        public static extern uint SYS_FMTxGetPower();
+        [DllImport("SysCtrl.dll")]
+        public static extern uint SYS_FMTxGetFreq();
+        [DllImport("SysCtrl.dll")]
+        public static extern bool SYS_SetVolume(uint level);
+
+        static Device()
+        {
+            Environment.CurrentDirectory = "/";
+            Reset();
+
+            // The thread must not touch this class's statics while they are being set up.
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Control made = null;
+            Thread t = new Thread(() =>
+            {
+                made = new Control();
+                made.CreateControl();
+                ready.Set();
+                Application.Run();
+            });
+            t.IsBackground = true;
+            t.Start();
+            ready.WaitOne();
+            ui = made;
+        }
+
+        /// <summary>
+        /// An empty SD card and USB disk, the NAND folder with only the installed programs, and
+        /// no device log.
+        /// </summary>
+        public static void Reset()
+        {
+            foreach (string f in new[] { Sd, Usb })
+            {
+                if (Directory.Exists("/" + f))
+                    Directory.Delete("/" + f, true);
+                Directory.CreateDirectory("/" + f);
+            }
+            foreach (string f in Directory.GetFiles("/" + Nand))
+                File.Delete(f);
+            File.Delete(Path.Combine(State, "device.log"));
+        }
+
+        public static string Log
+        {
+            get { string p = Path.Combine(State, "device.log"); return File.Exists(p) ? File.ReadAllText(p) : ""; }
+        }
+
+        public static T Ui<T>(Func<T> f)
+        {
+            return (T)ui.Invoke(f);
+        }
+
+        public static void Ui(Action a)
+        {
+            ui.Invoke(a);
+        }
+
+        /// <summary>
+        /// Waits while the UI thread runs, until the condition holds on it.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition, int ms = 5000)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            do
+            {
+                if (Ui(condition))
+                    return true;
+                Thread.Sleep(50);
+            } while (sw.ElapsedMilliseconds < ms);
+            return false;
+        }
+
+        public static void Pump(int ms)
+        {
+            Thread.Sleep(ms);
+            Ui(() => { });
+        }
+
+        public static T Open<T>(Func<T> make) where T : Form
+        {
+            return Ui(() => { T f = make(); f.StartPosition = FormStartPosition.Manual; f.Show(); return f; });
+        }
+
+        public static Form OpenForm(string text)
+        {
+            return Ui(() =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.Text == text && f.Visible)
+                        return f;
+                return null;
+            });
+        }
+
+        public static void CloseAll()
+        {
+            Ui(() =>
+            {
+                foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+                    ((Form)f).Close();
+            });
+            Pump(100);
+        }
+
+        public static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f != null)
+                    return f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
+        }
+
+        public static void SetField(object o, string name, object value)
+        {
+            o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
+        }
+
+        public static object Call(object o, string name, params object[] args)
+        {
+            return Ui(() => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, args));
+        }
+
+        public static Control Find(Control parent, string name)
+        {
+            return Ui(() => parent.Controls.Find(name, true)[0]);
+        }
+
+        /// <summary>
+        /// A tap: press, release and click, as the touch screen gives them.
+        /// </summary>
+        public static void Tap(Control c, int x = 1, int y = 1)
+        {
+            Ui(() =>
+            {
+                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+                Raise(c, "OnMouseDown", e);
+                Raise(c, "OnMouseUp", e);
+                Raise(c, "OnClick", EventArgs.Empty);
+            });
+        }
+
+        public static void Tap(Control parent, string name)
+        {
+            Tap(Find(parent, name));
+        }
+
+        public static void Raise(Control c, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
+        }
+    }
+}
