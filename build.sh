@@ -9,6 +9,7 @@ $cc -o out/libcoredll.so stubs/native/coredll.c -lX11 -ldl -lpthread
 ln -sf libcoredll.so out/libCoredll.so
 ln -sf libcoredll.so out/libtoolhelp.so
 $cc -o out/libwincefs.so stubs/native/wincefs.c -ldl
+gcc -O2 -Wall -o out/gwes stubs/native/gwes.c -lX11
 $cc -o out/libSysCtrl.so stubs/native/sysctrl.c
 $cc -o out/libFenvaLiaDLL.so stubs/native/fenvalia_dll.c -Lout -lcoredll -Wl,-rpath,'$ORIGIN'
 dotnet build Chic.slnx -v q -nologo
@@ -18,5 +19,5 @@ if [ "$1" = test ]; then
     export MONO_REGISTRY_PATH=$WINCE_STATE/registry
     stubs/device-setup.sh
     export LD_LIBRARY_PATH=/windows MONO_PATH=/windows MONO_IOMAP=all LD_PRELOAD=/windows/libwincefs.so
-    xvfb-run -a -s "-screen 0 800x480x24" dotnet test tests/Chic.Tests --no-build -v q -nologo
+    xvfb-run -a -s "-screen 0 800x480x24" sh -c '/windows/gwes & exec dotnet test tests/Chic.Tests --no-build -v q -nologo'
 fi

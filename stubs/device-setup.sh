@@ -25,7 +25,7 @@ value 'SOFTWARE\DradaVex\Chic' MODELID CHIC
 
 mkdir -p "/$nand/Apps" "/$sd" "/$usb" /windows
 cp "$out"/*.exe "$out"/*.exe.config "/$nand/Apps/"
-cp -a "$out"/*.so "$out"/*.dll /windows/
+cp -a --remove-destination "$out"/*.so "$out"/*.dll "$out"/gwes /windows/
 cat > /windows/explorer.exe <<'SH'
 #!/bin/sh
 echo "explorer started" >> "${WINCE_STATE:-/tmp/wince}/device.log"

@@ -150,7 +150,9 @@ namespace Chic_Main
 		/// </summary>
 		private void listView1_LostFocus(object sender, EventArgs e)
 		{
-			this.Close();
+			// Closing takes the focus from the list too, which must not close the dialog twice.
+			if (!this.Disposing)
+				this.Close();
 		}
 
 		/// <summary>

@@ -158,7 +158,8 @@ namespace Chic_Main
 
     private void timer1_Tick(object sender, EventArgs e)
     {
-      // Stopped first so the action below runs once. The form is then disposed, which closes it.
+      // Stopped first so the action below runs once. The form is then closed, which disposes a
+      // notice that was shown and ends one shown as a dialog.
       timer1.Enabled = false;
 
       // Options 1, 3 and 12 reboot the device, and 2 brings the "Chic_Main" window to the front.
@@ -183,7 +184,7 @@ namespace Chic_Main
           break;
       }
 
-      this.Dispose();
+      this.Close();
     }
 
     /// <summary>

@@ -403,13 +403,18 @@ int SetForegroundWindow(intptr_t hwnd)
     pid_t pid;
     if (!hwnd || is_registered(hwnd, &pid) || !x()) return hwnd != 0;
     pthread_mutex_lock(&lock);
-    Window top = x_toplevel((Window)hwnd);
+    Window top = x_toplevel((Window)hwnd), focus;
+    int revert;
     XWindowAttributes a;
     if (top && XGetWindowAttributes(xdisplay, top, &a) && a.map_state == IsViewable) {
         XRaiseWindow(xdisplay, top);
-        XSetInputFocus(xdisplay, top, RevertToParent, CurrentTime);
+        /* Within one program Mono keeps the focus itself (see gwes.c). */
+        XGetInputFocus(xdisplay, &focus, &revert);
+        focus = focus > PointerRoot ? x_toplevel(focus) : 0;
+        if (!focus || focus >> 21 != top >> 21)
+            XSetInputFocus(xdisplay, top, RevertToPointerRoot, CurrentTime);
     }
-    XFlush(xdisplay);
+    XSync(xdisplay, False);
     pthread_mutex_unlock(&lock);
     return top != 0;
 }

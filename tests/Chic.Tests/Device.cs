@@ -61,6 +61,12 @@ namespace Chic.Tests
                 Application.Run();
             });
             t.IsBackground = true;
+            // GDI+ shuts down when the process exits: the UI thread must not be drawing then.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+            {
+                ui.BeginInvoke(new Action(Application.ExitThread));
+                t.Join(5000);
+            };
             t.Start();
             ready.WaitOne();
             ui = made;
@@ -139,8 +145,17 @@ namespace Chic.Tests
         {
             Ui(() =>
             {
-                foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
-                    ((Form)f).Close();
+                // The last opened first, as a user closes them.
+                for (int i = Application.OpenForms.Count - 1; i >= 0; i = Math.Min(i - 1, Application.OpenForms.Count - 1))
+                {
+                    try
+                    {
+                        Application.OpenForms[i].Close();
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
+                }
             });
             Pump(100);
         }

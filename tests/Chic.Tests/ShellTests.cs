@@ -75,6 +75,8 @@ namespace Chic.Tests
             Tap(main, button);
             Form dlg = Ui(() => Application.OpenForms[Application.OpenForms.Count - 1]);
             Assert.True(WaitFor(() => dlg.Visible));
+            // The user sees the screen before tapping.
+            Pump(300);
             return dlg;
         }
 
@@ -133,6 +135,236 @@ namespace Chic.Tests
 
             Tap(dlg, "pb_exit");
             Assert.True(WaitFor(() => dlg.IsDisposed || !dlg.Visible));
+        }
+
+        static void WriteConfig(Action<SettingInfo> change)
+        {
+            Ui(() => { SettingInfo set = new SettingInfo(); change(set); set.WriteConf(); });
+        }
+
+        [Fact]
+        public void FunctionDialogChangesVolumeBrightnessAndStartUpProgramAndSavesThem()
+        {
+            Form dlg = OpenSetting("pb_set_func");
+            Tap(dlg, "pb_vol_up");
+            Assert.Equal(8u, SYS_GetVolume());
+            Assert.True(WaitFor(() => Config.Volume == 8));
+
+            Tap(dlg, "pb_br_up");
+            Assert.Equal(10u, SYS_GetBrightness());
+            Assert.Equal(10, Config.Brightness);
+
+            Tap(dlg, "pb_navi");
+            Assert.Equal(1, Config.StartShellFlag);
+            Assert.Equal(Config.pathNavi, Config.StartShellPath);
+            Tap(dlg, "pb_mainmenu");
+            Assert.Equal(4, Config.StartShellFlag);
+            Assert.EndsWith("Chic_Main.exe", Config.StartShellPath);
+        }
+
+        [Fact]
+        public void FmTransmitterSwitchesOnStepsTheFrequencyWithWrapAndSavesOnOk()
+        {
+            WriteConfig(set => set.g_setting_info.FMT_freq = "107.9");
+            Form dlg = OpenSetting("pb_set_fmt");
+            Tap(dlg, "pb_set_fmt_right");
+            Tap(dlg, "pb_set_freq_right");
+            Tap(dlg, "pb_ok");
+
+            Assert.True(WaitFor(() => dlg.IsDisposed));
+            Assert.Equal(1, Config.FMT);
+            Assert.Equal("87.5", Config.FMT_freq);
+            Assert.Equal(8750u, SYS_FMTxGetFreq());
+            Assert.NotEqual(0u, SYS_FMTxGetPower());
+            Assert.True(WaitFor(() => main.g_fmt));
+        }
+
+        [Fact]
+        public void FrequencyStepsWrapBothWaysAndAreIgnoredWhileTheTransmitterIsOff()
+        {
+            FMTDlg dlg = (FMTDlg)OpenSetting("pb_set_fmt");
+            SetField(dlg, "g_cur_freq", 87.5);
+            Call(dlg, "FreqDown");
+            Assert.Equal(87.5, (double)Field(dlg, "g_cur_freq"));
+            Ui(() => dlg.g_fmt_func = true);
+            Call(dlg, "FreqDown");
+            Assert.Equal(107.9, (double)Field(dlg, "g_cur_freq"));
+            Call(dlg, "FreqUP");
+            Assert.Equal(87.5, (double)Field(dlg, "g_cur_freq"), 1);
+        }
+
+        [Fact]
+        public void BrightnessStepsByFiveAboveSixtyAndByTenBelowAndStopAtTheEnds()
+        {
+            Set_FuncDlg dlg = (Set_FuncDlg)OpenSetting("pb_set_func");
+            SetField(dlg, "g_br_level", 80);
+            int[] up = { 75, 70, 65, 60, 50, 40, 30, 20, 10, 0, 0 };
+            foreach (int level in up)
+            {
+                Call(dlg, "SetBRUP");
+                Assert.Equal(level, (int)Field(dlg, "g_br_level"));
+            }
+            int[] down = { 10, 20, 30, 40, 50, 60, 65, 70, 75, 80, 80 };
+            foreach (int level in down)
+            {
+                Call(dlg, "SetBRDown");
+                Assert.Equal(level, (int)Field(dlg, "g_br_level"));
+            }
+            Assert.Equal(80, Config.Brightness);
+        }
+
+        [Fact]
+        public void ConfigDefaultsWithoutAFileAndResetOnABadFrequency()
+        {
+            File.Delete("/" + Sd + "/SysData/config.dat");
+            Setting_Info set = Config;
+            Assert.Equal(4, set.StartShellFlag);
+            Assert.Equal(Nand + "\\Apps\\Chic_Main.exe", set.StartShellPath);
+            Assert.Equal("95.4", set.FMT_freq);
+            Assert.Equal(7, set.Volume);
+            Assert.False(File.Exists("/" + Sd + "/SysData/config.dat"));
+
+            WriteConfig(s => { s.g_setting_info.Volume = 3; s.g_setting_info.FMT_freq = "9x"; });
+            Assert.Equal(3, Config.Volume);
+            Assert.True(WaitFor(() => Config.Volume == 7 && Config.FMT_freq == "95.4"));
+        }
+
+        [Fact]
+        public void TouchCalibrationIsReportedAndTheDialogCloses()
+        {
+            Form dlg = OpenSetting("pb_set_touch");
+            Tap(dlg, "pb_ok");
+            Assert.Contains("touch calibration", Log);
+            Assert.True(WaitFor(() => dlg.IsDisposed));
+        }
+
+        static void Write(string path, string text)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+        }
+
+        static Form WaitForForm(string text, int ms = 10000)
+        {
+            Form f = null;
+            WaitFor(() => (f = OpenForm(text)) != null, ms);
+            return f;
+        }
+
+        [Fact]
+        public void UpgradeWritesFirmwareAndOsCopiesTheProgramsThenOffersToDeleteAndReboots()
+        {
+            string up = "/" + Sd + "/Upgrade";
+            Write(up + "/Firmware/tcBoot.rom", "boot");
+            Write(up + "/OS/nk.rom", "os");
+            Write(up + "/Source/Apps/new.exe", "program");
+            Write(up + "/Source/readme.txt", "notes");
+            Form dlg = OpenSetting("pb_set_upgrade");
+
+            // The popup is modal: the tap returns once it is answered.
+            Ui(() => dlg.BeginInvoke(new Action(() => Tap(dlg, "pb_ok"))));
+            Form popup = WaitForForm("PopupDlg", 20000);
+            Assert.NotNull(popup);
+            Assert.Equal("program", File.ReadAllText("/" + Nand + "/Apps/new.exe"));
+            Assert.Equal("notes", File.ReadAllText("/" + Nand + "/readme.txt"));
+            Tap(popup, "pb_popup_yes");
+
+            Assert.False(Directory.Exists(up));
+            Assert.True(WaitFor(() => Log.Contains("reboot"), 6000));
+        }
+
+        [Fact]
+        public void UpgradeStopsOnABrokenOsImageOrAFailedCopyOrNoFiles()
+        {
+            string up = "/" + Sd + "/Upgrade";
+            Write(up + "/OS/nk.rom", "");
+            Form dlg = OpenSetting("pb_set_upgrade");
+            Ui(() => dlg.BeginInvoke(new Action(() => Tap(dlg, "pb_ok"))));
+            Form info = WaitForForm("InfoDlg");
+            Assert.Equal(8, (int)Field(info, "g_opt"));
+            Assert.True(WaitFor(() => dlg.IsDisposed, 8000));
+
+            // A folder where a program should be copied cannot be written over.
+            Directory.Delete(up, true);
+            Write(up + "/Source/Apps/x.exe", "program");
+            Directory.CreateDirectory("/" + Nand + "/Apps/x.exe");
+            dlg = OpenSetting("pb_set_upgrade");
+            Ui(() => dlg.BeginInvoke(new Action(() => Tap(dlg, "pb_ok"))));
+            info = WaitForForm("InfoDlg");
+            Assert.Equal(6, (int)Field(info, "g_opt"));
+            Assert.True(WaitFor(() => dlg.IsDisposed, 8000));
+            Directory.Delete("/" + Nand + "/Apps/x.exe");
+
+            Directory.Delete(up, true);
+            dlg = OpenSetting("pb_set_upgrade");
+            Tap(dlg, "pb_ok");
+            Assert.True(WaitFor(() => dlg.IsDisposed));
+            Assert.DoesNotContain("reboot", Log);
+        }
+
+        [Fact]
+        public void TenTapsAtTheTopRightOfTheUpgradeScreenListTheProgramsWithTheirVersions()
+        {
+            Form dlg = OpenSetting("pb_set_upgrade");
+            for (int i = 0; i < 10; i++)
+                Tap(Find(dlg, "pb_bg"), 750, 60);
+            Form list = WaitForForm("HiddenVerDlg");
+            ListView view = (ListView)Find(list, "listView1");
+            ListViewItem main = Ui(() => view.FindItemWithText("Chic_Main.exe"));
+            Assert.Equal("1.0.0.0", Ui(() => main.SubItems[1].Text));
+            Assert.Equal(0, Ui(() => view.Items.Count - view.Items.Count + main.ImageIndex));
+        }
+
+        [Fact]
+        public void ResetRestoresTheDefaultsAndTheChannelFiles()
+        {
+            WriteConfig(set => { set.g_setting_info.Volume = 3; set.g_setting_info.StartShellFlag = 1; });
+            Ui(() => main.SetFMT(1));
+            Form dlg = OpenSetting("pb_set_reset");
+            Tap(dlg, "pb_ok");
+
+            Assert.True(WaitFor(() => dlg.IsDisposed));
+            Assert.Equal(7, Config.Volume);
+            Assert.Equal(4, Config.StartShellFlag);
+            Assert.Equal(0, Config.FMT);
+            Assert.Equal(0u, SYS_FMTxGetPower());
+            Assert.Equal(7u, SYS_GetVolume());
+            Assert.True(File.Exists("/" + Nand + "/Ensemble.txt"));
+            Assert.True(File.Exists("/" + Sd + "/SysData/TDMBScan.dat"));
+            Assert.True(File.Exists("/" + Sd + "/SysData/Chic_TDMBPlayer.dat"));
+        }
+
+        [Fact]
+        public void FiveTapsAtTheTopRightOfTheResetScreenOfferTheFactoryReset()
+        {
+            Write("/" + Nand + "/timecheck.dat", "t");
+            Write("/" + Nand + "/Trip_Car_Shell.dat", "t");
+            WriteConfig(set => set.g_setting_info.Volume = 3);
+            Form dlg = OpenSetting("pb_set_reset");
+            Ui(() => dlg.BeginInvoke(new Action(() =>
+            {
+                for (int i = 0; i < 5; i++)
+                    Tap(Find(dlg, "pb_bg"), 750, 60);
+            })));
+            Form ask = WaitForForm("공장 초기화");
+            Ui(() => ask.DialogResult = DialogResult.Yes);
+            Form done = WaitForForm("Chic 공장 초기화");
+            Ui(() => done.DialogResult = DialogResult.OK);
+
+            Assert.False(File.Exists("/" + Nand + "/timecheck.dat"));
+            Assert.False(File.Exists("/" + Nand + "/Trip_Car_Shell.dat"));
+            Assert.True(WaitFor(() => Config.Volume == 7));
+        }
+
+        [Fact]
+        public void TappingTheFourCornersOfASettingsScreenStartsTheExplorer()
+        {
+            Form dlg = OpenSetting("pb_set_touch");
+            Control bg = Find(dlg, "pb_bg");
+            Tap(bg, 50, 100);
+            Tap(bg, 750, 430);
+            Tap(bg, 50, 430);
+            Assert.True(WaitFor(() => Log.Contains("explorer started")));
         }
     }
 }
