@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -150,7 +151,13 @@ namespace Chic.Tests
                 {
                     try
                     {
-                        Application.OpenForms[i].Close();
+                        // A program's process ends with its windows; here its timers must stop.
+                        Form f = Application.OpenForms[i];
+                        for (Type t = f.GetType(); t != typeof(Form); t = t.BaseType)
+                            foreach (FieldInfo timer in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                                if (timer.FieldType == typeof(Timer) && timer.GetValue(f) != null)
+                                    ((Timer)timer.GetValue(f)).Enabled = false;
+                        f.Close();
                     }
                     catch (ObjectDisposedException)
                     {
