@@ -35,10 +35,12 @@ namespace Chic_Main
         [DllImport("SysCtrl.dll")]
         static extern bool SYS_WavSetFmtMute(uint uiGain);
 
-        // Window titles of the media programs; only one of them plays at a time.
-        private const string MOVIE_WINDOW = "FenvaLiaDlg";
-        private const string DMB_WINDOW = "Chic_TDMBPlayer";
-        private const string MP3_WINDOW = "Chic_MP3Player";
+        // The media programs, of which one plays at a time: the key that InfoDlg's notices use
+        // ("movieoff_dmbon"), the file beside this one and the window title.
+        private static readonly string[,] MEDIA = {
+            { "dmb", "Chic_TDMBPlayer.exe", "Chic_TDMBPlayer" },
+            { "mp3", "Chic_MP3Player.exe", "Chic_MP3Player" },
+            { "movie", "FenvaLia.exe", "FenvaLiaDlg" } };
 
         public MenuDlg device_menu;
         public int g_lostTick;
@@ -216,24 +218,12 @@ namespace Chic_Main
 
         public void RunDMB(string args)
         {
-            string path = g_destination + "\\Chic_TDMBPlayer.exe";
-            if (File.Exists(path))
-            {
-                CloseMedia(MOVIE_WINDOW, "movieoff_dmbon");
-                CloseMedia(MP3_WINDOW, "mp3off_dmbon");
-            }
-            RunProgram(path, DMB_WINDOW, args);
+            RunMedia(0, args);
         }
 
         public void RunMP3()
         {
-            string path = g_destination + "\\Chic_MP3Player.exe";
-            if (File.Exists(path))
-            {
-                CloseMedia(MOVIE_WINDOW, "movieoff_mp3on");
-                CloseMedia(DMB_WINDOW, "dmboff_mp3on");
-            }
-            RunProgram(path, MP3_WINDOW, null);
+            RunMedia(1, null);
         }
 
         /// <summary>
@@ -241,13 +231,22 @@ namespace Chic_Main
         /// </summary>
         public void RunMovie(int opt)
         {
-            string path = g_destination + "\\FenvaLia.exe";
+            RunMedia(2, null);
+        }
+
+        // A media program closes the one that plays, with the notice that names both.
+        private void RunMedia(int media, string args)
+        {
+            string path = g_destination + "\\" + MEDIA[media, 1];
             if (File.Exists(path))
             {
-                CloseMedia(DMB_WINDOW, "dmboff_movieon");
-                CloseMedia(MP3_WINDOW, "mp3off_movieon");
+                for (int other = 0; other < MEDIA.GetLength(0); other++)
+                {
+                    if (other != media)
+                        CloseMedia(MEDIA[other, 2], MEDIA[other, 0] + "off_" + MEDIA[media, 0] + "on");
+                }
             }
-            RunProgram(path, MOVIE_WINDOW, null);
+            RunProgram(path, MEDIA[media, 2], args);
         }
 
         public void RunSetting()

@@ -24,6 +24,7 @@ namespace Chic.Tests
         public static readonly string Usb = Environment.GetEnvironmentVariable("USB");
         public static readonly string State = Environment.GetEnvironmentVariable("WINCE_STATE");
         static Control ui;
+        static Exception uiError;
 
         [DllImport("coredll.dll")]
         public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
@@ -56,6 +57,8 @@ namespace Chic.Tests
             Control made = null;
             Thread t = new Thread(() =>
             {
+                // What goes wrong on the UI thread fails the test that is running.
+                Application.ThreadException += (s, e) => { uiError = uiError ?? e.Exception; };
                 made = new Control();
                 made.CreateControl();
                 ready.Set();
@@ -97,12 +100,16 @@ namespace Chic.Tests
 
         public static T Ui<T>(Func<T> f)
         {
-            return (T)ui.Invoke(f);
+            T result = (T)ui.Invoke(f);
+            Exception e = Interlocked.Exchange(ref uiError, null);
+            if (e != null)
+                throw new Exception("On the UI thread", e);
+            return result;
         }
 
         public static void Ui(Action a)
         {
-            ui.Invoke(a);
+            Ui(() => { a(); return 0; });
         }
 
         /// <summary>
