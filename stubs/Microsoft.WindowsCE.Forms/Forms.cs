@@ -38,8 +38,6 @@ namespace Microsoft.WindowsCE.Forms
         static extern void MW_SetText(IntPtr hwnd, string title);
         [DllImport("coredll")]
         static extern void MW_Destroy(IntPtr hwnd);
-        [DllImport("coredll", EntryPoint = "SendMessage")]
-        static extern IntPtr CoreSendMessage(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam);
         [DllImport("coredll", EntryPoint = "PostMessage")]
         static extern int CorePostMessage(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam);
 
@@ -78,11 +76,6 @@ namespace Microsoft.WindowsCE.Forms
             lock (windows) windows.Remove(hwnd);
             MW_Destroy(hwnd);
             thread.Dispose();
-        }
-
-        public static void SendMessage(ref Message m)
-        {
-            m.Result = CoreSendMessage(m.HWnd, m.Msg, m.WParam, m.LParam);
         }
 
         public static void PostMessage(ref Message m)

@@ -176,7 +176,8 @@ intptr_t MW_Create(wndproc_fn proc)
         pthread_detach(t);
     }
     intptr_t hwnd = 0;
-    srand((unsigned)(time(NULL) ^ getpid()));
+    static int seeded;
+    if (!seeded++) srand((unsigned)(time(NULL) ^ getpid()));
     for (int tries = 0; !hwnd && tries < 100; tries++) {
         char name[32], path[300];
         intptr_t h = 0x40000000 | (rand() & 0xFFFFFF);

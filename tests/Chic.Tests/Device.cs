@@ -62,7 +62,18 @@ namespace Chic.Tests
                 made = new Control();
                 made.CreateControl();
                 ready.Set();
-                Application.Run();
+                while (true)
+                {
+                    try
+                    {
+                        Application.Run();
+                        return;
+                    }
+                    catch (Exception e)
+                    {
+                        uiError = uiError ?? e;
+                    }
+                }
             });
             t.IsBackground = true;
             // GDI+ shuts down when the process exits: the UI thread must not be drawing then.
@@ -103,7 +114,7 @@ namespace Chic.Tests
             T result = (T)ui.Invoke(f);
             Exception e = Interlocked.Exchange(ref uiError, null);
             if (e != null)
-                throw new Exception("On the UI thread", e);
+                throw new Exception("On the UI thread: " + e, e);
             return result;
         }
 

@@ -275,6 +275,7 @@ namespace Chic.Tests
             Tap(player, "pb_setting");
             Assert.True(WaitFor(() => player.capdlg != null && player.capdlg.Visible));
             CaptionCtlDlg dlg = player.capdlg;
+            Pump(300);
             Tap(dlg, "pb_fontsize_right");
             Tap(dlg, "pb_language_right");
             Tap(dlg, "pb_ok");

@@ -305,6 +305,8 @@ namespace Chic.Tests
         [Fact]
         public void TenTapsAtTheTopRightOfTheUpgradeScreenListTheProgramsWithTheirVersions()
         {
+            Directory.CreateDirectory("/" + Nand + "/Apps");
+            File.Copy(typeof(Chic_Main.Chic_Main).Assembly.Location, "/" + Nand + "/Apps/Chic_Main.exe", true);
             Form dlg = OpenSetting("pb_set_upgrade");
             for (int i = 0; i < 10; i++)
                 Tap(Find(dlg, "pb_bg"), 750, 60);
@@ -365,6 +367,29 @@ namespace Chic.Tests
             Tap(bg, 750, 430);
             Tap(bg, 50, 430);
             Assert.True(WaitFor(() => Log.Contains("explorer started")));
+        }
+
+        [Fact]
+        public void StartingDmbClosesThePlayingMovieWithTheNoticeThatNamesBoth()
+        {
+            string dmb = Path.Combine(Path.GetDirectoryName(typeof(Chic_Main.Chic_Main).Assembly.Location), "Chic_TDMBPlayer.exe");
+            File.WriteAllText(dmb, "#!/bin/sh\necho dmb started >> \"$WINCE_STATE/device.log\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + dmb).WaitForExit();
+            try
+            {
+                Form movie = Open(() => new Form { Text = "FenvaLiaDlg" });
+                Assert.True(WaitFor(() => FindWindow(null, "FenvaLiaDlg") != IntPtr.Zero));
+                Tap(main, "pb_main_dmb");
+
+                Form info = OpenForm("InfoDlg");
+                Assert.Equal("movieoff_dmbon", (string)Field(info, "g_path"));
+                Assert.True(WaitFor(() => movie.IsDisposed));
+                Assert.True(WaitFor(() => Log.Contains("dmb started")));
+            }
+            finally
+            {
+                File.Delete(dmb);
+            }
         }
     }
 }
