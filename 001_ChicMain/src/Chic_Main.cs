@@ -115,6 +115,8 @@ namespace Chic_Main
             ShowPage(false);
 
             // The device starts with the saved volume, brightness, mute and transmitter state.
+            // SetFMT also writes config.dat, which makes the card's SysData folder, where the
+            // movie player keeps its settings.
             SYS_SetVolume((uint)g_setinfo.g_setting_info.Volume);
             SYS_SetBrightness((uint)g_setinfo.g_setting_info.Brightness);
             SetFMT(g_setinfo.g_setting_info.FMT);
