@@ -6,7 +6,9 @@
 # the SD and USB names start with SDM and USB, as the movie player expects). The system's own files,
 # the stand-ins and the libraries the programs use, go to windows/, where an upgrade of the
 # programs does not delete them; the device's explorer there is a plain stand-in that only
-# reports that it was started.
+# reports that it was started. The stand-ins for the navigation program (GiNi_CAV.exe) and for the
+# remote control and event source (DeviceSend.exe) go to windows/ too; the navigation program is
+# installed where the shell looks for it, SDMMC/SpeedNavi_Gini/Bin.
 # Usage: stubs/device-setup.sh [folder of the built programs, default out/]
 set -e
 out=$(cd "${1:-$(dirname "$0")/../out}" && pwd)
@@ -26,6 +28,11 @@ value 'SOFTWARE\DradaVex\Chic' MODELID CHIC
 mkdir -p "/$nand/Apps" "/$sd" "/$usb" /windows
 cp "$out"/*.exe "$out"/*.exe.config "/$nand/Apps/"
 cp -a --remove-destination "$out"/*.so "$out"/*.dll "$out"/gwes /windows/
+for f in GiNi_CAV DeviceSend; do
+    mv -f "/$nand/Apps/$f.exe" "/$nand/Apps/$f.exe.config" /windows/
+done
+mkdir -p "/$sd/SpeedNavi_Gini/Bin"
+cp /windows/GiNi_CAV.exe /windows/GiNi_CAV.exe.config "/$sd/SpeedNavi_Gini/Bin/"
 cat > /windows/explorer.exe <<'SH'
 #!/bin/sh
 echo "explorer started" >> "${WINCE_STATE:-/tmp/wince}/device.log"

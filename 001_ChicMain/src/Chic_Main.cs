@@ -48,6 +48,7 @@ namespace Chic_Main
         public SettingInfo g_setinfo;
         private MsgWindow msg;
         private QuickMenuDlg quick;
+        private FMTPopupDlg fmt_popup;
         private string g_destination;
         private Assembly asm = Assembly.GetExecutingAssembly();
         private PictureBox pb_bg;
@@ -123,6 +124,8 @@ namespace Chic_Main
 
             quick = new QuickMenuDlg(this);
             quick.StartPosition = FormStartPosition.Manual;
+            fmt_popup = new FMTPopupDlg();
+            fmt_popup.StartPosition = FormStartPosition.Manual;
             device_menu = new MenuDlg(this);
             device_menu.StartPosition = FormStartPosition.Manual;
             device_menu.Owner = this;
@@ -275,6 +278,18 @@ namespace Chic_Main
             System.Diagnostics.Process.Start(path.Replace('\\', Path.DirectorySeparatorChar), args);
         }
 
+        /// <summary>
+        /// The rear camera came on: DMB closes and a movie pauses itself, each with its notice.
+        /// </summary>
+        public void RearCameraOn()
+        {
+            CloseMedia(MEDIA[0, 2], "dmboff_rearon");
+            if (FindWindow(null, MEDIA[2, 2]) != IntPtr.Zero)
+            {
+                new InfoDlg(IntPtr.Zero, "movieoff_rearon").Show();
+            }
+        }
+
         // The notice closes the running program's window and tells which program follows.
         private void CloseMedia(string title, string notice)
         {
@@ -348,6 +363,24 @@ namespace Chic_Main
             g_setinfo.g_setting_info.FMT = opt;
             g_setinfo.WriteConf();
             CheckMute();
+        }
+
+        /// <summary>
+        /// The remote control's transmitter keys: on/off, or (next) the next frequency, which is
+        /// saved and applied. The popup shows the result for two seconds.
+        /// </summary>
+        public void RemoconFMT(bool next)
+        {
+            fmt_popup.Show();
+            if (next)
+            {
+                fmt_popup.SetFreq();
+                SetFMT(g_setinfo.g_setting_info.FMT);
+                return;
+            }
+            SetFMT(g_fmt ? 0 : 1);
+            fmt_popup.SetFMT(g_setinfo.g_setting_info.FMT);
+            InfoDlg.PostMessage(new IntPtr(0xFFFF), inter_comm.MSG_INTER_SETTING_FMTCHANGED, (uint)g_setinfo.g_setting_info.FMT, (uint)Handle.ToInt32());
         }
         #endregion
     }

@@ -41,7 +41,7 @@ namespace Chic_Main
     const int WM_USER = 0x0400;
     const int WM_COPYDATA = 74;
     const int WM_USER_CLOSE = WM_USER + 11;
-    const uint VM_CAM_OUT = 5044;
+    const uint VM_CAM_OUT = inter_comm.MSG_INTER_CAM_OUT;
     const int MSG_KILL = 2;
     IntPtr g_ptr;
     int g_opt = 0;

@@ -28,6 +28,7 @@ namespace Chic_Main
         {
             this.owner = owner;
             this.Text = owner.GetType().Name + "_MsgWindow";
+            owner.Disposed += delegate { Dispose(); };
         }
 
         public void SendMsg2GiNi(IntPtr hWndDest, int dwData, int cbData, int lpData)
@@ -35,11 +36,116 @@ namespace Chic_Main
             InfoDlg.SendMsg2GiNi(hWndDest, dwData, cbData, lpData);
         }
 
+        // The remote control's up or left key moves back a row, down or right forward, within 0..last.
+        private static int Move(int row, int last, int key)
+        {
+            return Math.Max(0, Math.Min(last, key == inter_comm.REMOCON_UP || key == inter_comm.REMOCON_LEFT ? row - 1 : row + 1));
+        }
+
+        /// <summary>
+        /// A remote control key for the owner's screen, which must be showing.
+        /// </summary>
+        private void Remocon(int key)
+        {
+            if (!owner.Visible)
+            {
+                return;
+            }
+            // An open FM dialog takes the transmitter keys itself.
+            bool fmtdlg = InfoDlg.FindWindow(null, "FMTDlg_MsgWindow") != IntPtr.Zero;
+            if (owner is Chic_Main)
+            {
+                Chic_Main main = (Chic_Main)owner;
+                if (key == inter_comm.REMOCON_MENU)
+                    main.ShowQuickMenu();
+                else if (key == inter_comm.REMOCON_MUTE)
+                    main.SetMute(main.g_setinfo.g_setting_info.Mute == 1 ? 0 : 1);
+                else if ((key == inter_comm.REMOCON_FMT || key == inter_comm.REMOCON_FMT_FREQ) && !fmtdlg)
+                    main.RemoconFMT(key == inter_comm.REMOCON_FMT_FREQ);
+            }
+            else if (owner is QuickMenuDlg)
+            {
+                QuickMenuDlg quick = (QuickMenuDlg)owner;
+                if (key == inter_comm.REMOCON_OK)
+                {
+                    quick.RemoconRunMenu();
+                }
+                else if (key <= inter_comm.REMOCON_RIGHT)
+                {
+                    quick.g_cur_fmenu = Move(quick.g_cur_fmenu, 5, key);
+                    quick.DrawRemoconCMD();
+                }
+            }
+            else if (owner is FMTDlg)
+            {
+                FMTDlg fmt = (FMTDlg)owner;
+                switch (key)
+                {
+                    case inter_comm.REMOCON_UP:
+                    case inter_comm.REMOCON_DOWN:
+                        fmt.g_cur_fmenu = Move(fmt.g_cur_fmenu, 1, key);
+                        fmt.DrawRemoconCMD();
+                        break;
+                    case inter_comm.REMOCON_LEFT:
+                        fmt.RunRemoconCMD(0);
+                        break;
+                    case inter_comm.REMOCON_RIGHT:
+                        fmt.RunRemoconCMD(1);
+                        break;
+                    case inter_comm.REMOCON_OK:
+                        fmt.RunOK();
+                        break;
+                    case inter_comm.REMOCON_FMT:
+                        fmt.SetRemocFMTValue();
+                        break;
+                    case inter_comm.REMOCON_FMT_FREQ:
+                        fmt.SetRemocFMTFreq();
+                        break;
+                }
+            }
+            else if (owner is Set_FuncDlg)
+            {
+                Set_FuncDlg func = (Set_FuncDlg)owner;
+                switch (key)
+                {
+                    case inter_comm.REMOCON_UP:
+                    case inter_comm.REMOCON_DOWN:
+                        func.g_cur_fmenu = Move(func.g_cur_fmenu, 2, key);
+                        func.DrawRemoconCMD();
+                        break;
+                    case inter_comm.REMOCON_LEFT:
+                        func.RunRemoconCMD(0);
+                        break;
+                    case inter_comm.REMOCON_RIGHT:
+                        func.RunRemoconCMD(1);
+                        break;
+                    case inter_comm.REMOCON_VOLUP:
+                        func.RSetVolUP();
+                        break;
+                    case inter_comm.REMOCON_VOLDOWN:
+                        func.RSetVolDown();
+                        break;
+                }
+            }
+            else if (key == inter_comm.REMOCON_OK && owner is Set_MultiDlg)
+            {
+                ((Set_MultiDlg)owner).Run_OK();
+            }
+            else if (key == inter_comm.REMOCON_OK && owner is PopupDlg)
+            {
+                ((PopupDlg)owner).DelFile();
+            }
+        }
+
         protected override void WndProc(ref Message m)
         {
             int wParam = (int)m.WParam;
 
-            if (owner is Chic_Main)
+            if (m.Msg == inter_comm.MSG_INTER_REMOCON)
+            {
+                Remocon(wParam);
+            }
+            else if (owner is Chic_Main)
             {
                 Chic_Main main = (Chic_Main)owner;
                 switch (m.Msg)
@@ -73,17 +179,60 @@ namespace Chic_Main
                     case inter_comm.MSG_INTER_SETTING_VOLUMEDOWN:
                         main.g_setinfo.WriteVolValue((int)SYS_GetVolume());
                         break;
+                    // The navigation and TRIP programs run from the SD card: without it the
+                    // device restarts.
+                    case inter_comm.MSG_INTER_STORAGE_OUT:
+                        if (wParam == 0 && InfoDlg.FindWindow(null, "GiNi") != IntPtr.Zero)
+                            new InfoDlg(1, null).Show();
+                        else if (wParam == 0 && InfoDlg.FindWindow(null, "TRIP") != IntPtr.Zero)
+                            new InfoDlg(3, null).Show();
+                        break;
+                    case inter_comm.MSG_INTER_CAM_IN:
+                        main.RearCameraOn();
+                        break;
+                    case inter_comm.MSG_INTER_TRIP_NOT_GENUINE:
+                        new InfoDlg(11, null).Show();
+                        break;
+                    case inter_comm.MSG_INTER_SYSDATA_BROKEN:
+                        main.g_setinfo.ResetConf();
+                        new InfoDlg(12, null).Show();
+                        break;
+                }
+            }
+            else if (owner is Set_FuncDlg)
+            {
+                Set_FuncDlg func = (Set_FuncDlg)owner;
+                switch (m.Msg)
+                {
+                    // The bar follows a volume change that another window made.
+                    case inter_comm.MSG_INTER_SETTING_VOLUMEUP:
+                    case inter_comm.MSG_INTER_SETTING_VOLUMEDOWN:
+                        if (wParam != func.Handle.ToInt32())
+                            func.SetRVolScrollPos(m.Msg == inter_comm.MSG_INTER_SETTING_VOLUMEUP ? 1 : 0);
+                        break;
+                    case inter_comm.MSG_INTER_SETTING_BRIGHTNESS:
+                        func.RSetBR(wParam);
+                        break;
                 }
             }
             else if (owner is Set_MultiDlg)
             {
+                Set_MultiDlg multi = (Set_MultiDlg)owner;
                 switch (m.Msg)
                 {
+                    case inter_comm.MSG_INTER_STORAGE_OUT:
+                        if (wParam == 0 && multi.g_upgrading)
+                        {
+                            multi.g_upgrading = false;
+                            new InfoDlg(10, null).ShowDialog();
+                            multi.Close();
+                        }
+                        break;
                     case inter_comm.MSG_INTER_UPGRADE_DONE:
-                        ((Set_MultiDlg)owner).UpgradeDone(wParam);
+                        multi.UpgradeDone(wParam);
                         break;
                     case inter_comm.MSG_INTER_UPGRADE_FAIL:
-                        ((Set_MultiDlg)owner).BlockUpgrade(wParam);
+                        multi.BlockUpgrade(wParam);
                         break;
                 }
             }

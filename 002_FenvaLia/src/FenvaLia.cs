@@ -295,6 +295,7 @@ namespace FenvaLia
             this.pb_ff.Image = b_sub_fast_nor;
             this.pb_setting.Image = b_movie_set_nor;
             this.pb_back.Image = b_sub_move_nor;
+            this.pb_pip.Image = new System.Drawing.Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources.sub_pip_nor.bmp"));
             this.pb_fileinfo.Image = g_fileinf_btm;
             this.pb_curtime.Image = g_cur_time_btm;
             this.pb_tottime.Image = g_tottime_btm;
@@ -4492,12 +4493,12 @@ namespace FenvaLia
             // 
             // pb_pip
             // 
-            this.pb_pip.Enabled = false;
+            this.pb_pip.Enabled = true;
             this.pb_pip.Location = new System.Drawing.Point(604, 400);
             this.pb_pip.Name = "pb_pip";
             this.pb_pip.Size = new System.Drawing.Size(92, 73);
             this.pb_pip.Tag = "sub_pip";
-            this.pb_pip.Visible = false;
+            this.pb_pip.Visible = true;
             this.pb_pip.Click += new System.EventHandler(this.menu_Click);
             this.pb_pip.MouseDown += new System.Windows.Forms.MouseEventHandler(this.menu_MouseDown);
             this.pb_pip.MouseUp += new System.Windows.Forms.MouseEventHandler(this.menu_MouseUp);

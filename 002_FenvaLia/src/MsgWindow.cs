@@ -81,12 +81,90 @@ namespace FenvaLia
                     }
                     break;
                 case Chic_Main.inter_comm.MSG_INTER_QUICKMENU_SELECT:
-                    // The shell's movie entry brings a hidden player back.
+                    // The shell's movie entry brings a hidden player back; another entry goes in
+                    // front of it.
                     if (wParam == 4)
                     {
                         main.Show();
                         main.BringToFront();
                     }
+                    else
+                    {
+                        main.RunHide();
+                    }
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_REMOCON:
+                    if (main.Visible)
+                    {
+                        Remocon(wParam);
+                    }
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_STORAGE_IN:
+                    main.GoRedraw(wParam);
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_STORAGE_OUT:
+                    main.sdwarn = new SDWarningDlg(main, wParam);
+                    main.sdwarn.Show();
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_CAM_IN:
+                    main.CtlPlay(1);
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_CAM_OUT:
+                    main.CtlPlay(0);
+                    main.SetRefreshScreen();
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_PIP_ANSWER:
+                    main.SetPIP(wParam);
+                    break;
+                case Chic_Main.inter_comm.MSG_INTER_PIP_STATUS:
+                    g_GiNiInitStatus = wParam;
+                    break;
+            }
+        }
+
+        private void Remocon(int key)
+        {
+            switch (key)
+            {
+                case Chic_Main.inter_comm.REMOCON_PLAY:
+                    main.GoPlayPause();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_STOP:
+                    main.GoStop();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_EXIT:
+                    main.GoExit();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_REW:
+                    main.GoFR();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_FF:
+                    main.GoFF();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_UP:
+                    main.GoUp();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_DOWN:
+                    main.GoDown();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_PREV:
+                    main.GoPrev();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_NEXT:
+                    main.GoNext();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_OK:
+                    main.GoRun();
+                    break;
+                case Chic_Main.inter_comm.REMOCON_LIST:
+                    // The playing file's folder, when a file plays.
+                    if (main.g_cur_playing_item != null)
+                    {
+                        main.GoPlayPath();
+                    }
+                    break;
+                case Chic_Main.inter_comm.REMOCON_HIDE:
+                    main.SetHide(1);
                     break;
             }
         }

@@ -62,12 +62,13 @@ namespace FenvaLia
     }
 
     /// <summary>
-    /// The navigation program's answer to a picture-in-picture request.
+    /// How the navigation program started: on its own, in its full screen, where it takes no
+    /// picture-in-picture (PIP_NO_ERROR), or beside the running player, for picture-in-picture.
     /// </summary>
     public enum PIP_STATUS
     {
         PIP_NO_ERROR,
-        PIP_NOT_SUPPORTED
+        PIP_INIT
     }
 
     /// <summary>

@@ -38,12 +38,15 @@ namespace Microsoft.WindowsCE.Forms
         static extern void MW_SetText(IntPtr hwnd, string title);
         [DllImport("coredll")]
         static extern void MW_Destroy(IntPtr hwnd);
+        [DllImport("coredll")]
+        static extern void MW_Listen();
         [DllImport("coredll", EntryPoint = "PostMessage")]
         static extern int CorePostMessage(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam);
 
         const int WM_COPYDATA = 0x4A;
         static readonly WndProcFn dispatch = Dispatch;
         static readonly Dictionary<IntPtr, MessageWindow> windows = new Dictionary<IntPtr, MessageWindow>();
+        static System.Threading.Thread listener;
 
         readonly Control thread = new Control();
         IntPtr hwnd;
@@ -53,7 +56,16 @@ namespace Microsoft.WindowsCE.Forms
         {
             thread.CreateControl();
             hwnd = MW_Create(dispatch);
-            lock (windows) windows[hwnd] = this;
+            lock (windows)
+            {
+                windows[hwnd] = this;
+                if (listener == null)
+                {
+                    listener = new System.Threading.Thread(() => { while (true) MW_Listen(); });
+                    listener.IsBackground = true;
+                    listener.Start();
+                }
+            }
         }
 
         public IntPtr Hwnd

@@ -139,13 +139,14 @@ static wndproc_fn local_proc(intptr_t hwnd)
     return NULL;
 }
 
-static void *listener(void *arg)
+/* Hands the message that comes within a second to the process's message window. A managed
+   background thread calls it again and again, so that the process can end. */
+void MW_Listen(void)
 {
-    (void)arg;
     static packet p;
-    for (;;) {
+    {
         ssize_t n = recv(sock_fd, &p, sizeof p, 0);
-        if (n < (ssize_t)offsetof(packet, data)) continue;
+        if (n < (ssize_t)offsetof(packet, data)) return;
         wndproc_fn proc = local_proc(p.hwnd);
         copydata cds = { p.cds_data, (int32_t)p.cds_len, p.data };
         intptr_t lparam = p.msg == WM_COPYDATA ? (intptr_t)&cds : (intptr_t)p.lparam;
@@ -157,10 +158,9 @@ static void *listener(void *arg)
             sendto(sock_fd, &r, sizeof r, 0, (struct sockaddr *)&to, sizeof to);
         }
     }
-    return NULL;
 }
 
-/* Registers a message window of this process; its messages reach proc on a listener thread, or
+/* Registers a message window of this process; its messages reach proc on the listening thread, or
    directly when this process sends to its own window. */
 intptr_t MW_Create(wndproc_fn proc)
 {
@@ -171,9 +171,8 @@ intptr_t MW_Create(wndproc_fn proc)
         unlink(addr.sun_path);
         sock_fd = socket(AF_UNIX, SOCK_DGRAM | SOCK_CLOEXEC, 0);
         bind(sock_fd, (struct sockaddr *)&addr, sizeof addr);
-        pthread_t t;
-        pthread_create(&t, NULL, listener, NULL);
-        pthread_detach(t);
+        struct timeval tv = { 1, 0 };
+        setsockopt(sock_fd, SOL_SOCKET, SO_RCVTIMEO, &tv, sizeof tv);
     }
     intptr_t hwnd = 0;
     static int seeded;
@@ -294,7 +293,8 @@ static void x_close(Window w)
 
 /* ---- messages ---- */
 
-static int is_registered(intptr_t hwnd, pid_t *pid)
+/* Also gives the window's title when title is not NULL. */
+static int is_registered(intptr_t hwnd, pid_t *pid, char title[256])
 {
     char name[32], path[300];
     snprintf(name, sizeof name, "%08lx", (long)hwnd);
@@ -302,7 +302,8 @@ static int is_registered(intptr_t hwnd, pid_t *pid)
     FILE *f = fopen(path, "r");
     int p = 0;
     if (!f) return 0;
-    if (fscanf(f, "%d", &p) != 1) p = 0;
+    if (fscanf(f, "%d ", &p) != 1) p = 0;
+    if (title && !fgets(title, 256, f)) title[0] = 0;
     fclose(f);
     *pid = p;
     return p > 0 && !(kill(p, 0) < 0 && errno == ESRCH);
@@ -376,7 +377,7 @@ static intptr_t message(intptr_t hwnd, uint32_t msg, intptr_t wparam, intptr_t l
         scan_windows(broadcast_one, &b);
         return 1;
     }
-    if (hwnd && is_registered(hwnd, &pid)) return deliver(hwnd, pid, msg, wparam, lparam, sent);
+    if (hwnd && is_registered(hwnd, &pid, NULL)) return deliver(hwnd, pid, msg, wparam, lparam, sent);
     if (hwnd && msg == WM_CLOSE) { x_close((Window)hwnd); return 1; }
     return 0;
 }
@@ -399,10 +400,13 @@ intptr_t FindWindow(const char *class_name, const char *title)
     return h ? h : x_find(title);
 }
 
+/* A program's message window stands for its form of the same title. */
 int SetForegroundWindow(intptr_t hwnd)
 {
     pid_t pid;
-    if (!hwnd || is_registered(hwnd, &pid) || !x()) return hwnd != 0;
+    char title[256];
+    if (hwnd && is_registered(hwnd, &pid, title)) hwnd = x_find(title);
+    if (!hwnd || !x()) return hwnd != 0;
     pthread_mutex_lock(&lock);
     Window top = x_toplevel((Window)hwnd), focus;
     int revert;
