@@ -135,6 +135,8 @@ namespace Chic_Main
         private void Chic_Main_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             msg.Dispose();
+            quick.Dispose();
+            fmt_popup.Dispose();
         }
 
         /// <summary>

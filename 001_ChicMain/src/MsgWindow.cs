@@ -28,6 +28,8 @@ namespace Chic_Main
         {
             this.owner = owner;
             this.Text = owner.GetType().Name + "_MsgWindow";
+            // A dialog's window goes with it, also when it was shown as a dialog and only closed.
+            owner.Closed += delegate { Dispose(); };
             owner.Disposed += delegate { Dispose(); };
         }
 
@@ -36,7 +38,8 @@ namespace Chic_Main
             InfoDlg.SendMsg2GiNi(hWndDest, dwData, cbData, lpData);
         }
 
-        // The remote control's up or left key moves back a row, down or right forward, within 0..last.
+        // The remote control's up or left key moves back a row, down or right forward, within
+        // 0..last.
         private static int Move(int row, int last, int key)
         {
             return Math.Max(0, Math.Min(last, key == inter_comm.REMOCON_UP || key == inter_comm.REMOCON_LEFT ? row - 1 : row + 1));

@@ -144,19 +144,17 @@ static wndproc_fn local_proc(intptr_t hwnd)
 void MW_Listen(void)
 {
     static packet p;
-    {
-        ssize_t n = recv(sock_fd, &p, sizeof p, 0);
-        if (n < (ssize_t)offsetof(packet, data)) return;
-        wndproc_fn proc = local_proc(p.hwnd);
-        copydata cds = { p.cds_data, (int32_t)p.cds_len, p.data };
-        intptr_t lparam = p.msg == WM_COPYDATA ? (intptr_t)&cds : (intptr_t)p.lparam;
-        intptr_t result = proc ? proc(p.hwnd, p.msg, (intptr_t)p.wparam, lparam, p.sent) : 0;
-        if (p.sent && p.reply[0]) {
-            struct sockaddr_un to = { .sun_family = AF_UNIX };
-            snprintf(to.sun_path, sizeof to.sun_path, "%s", p.reply);
-            int64_t r = result;
-            sendto(sock_fd, &r, sizeof r, 0, (struct sockaddr *)&to, sizeof to);
-        }
+    ssize_t n = recv(sock_fd, &p, sizeof p, 0);
+    if (n < (ssize_t)offsetof(packet, data)) return;
+    wndproc_fn proc = local_proc(p.hwnd);
+    copydata cds = { p.cds_data, (int32_t)p.cds_len, p.data };
+    intptr_t lparam = p.msg == WM_COPYDATA ? (intptr_t)&cds : (intptr_t)p.lparam;
+    intptr_t result = proc ? proc(p.hwnd, p.msg, (intptr_t)p.wparam, lparam, p.sent) : 0;
+    if (p.sent && p.reply[0]) {
+        struct sockaddr_un to = { .sun_family = AF_UNIX };
+        snprintf(to.sun_path, sizeof to.sun_path, "%s", p.reply);
+        int64_t r = result;
+        sendto(sock_fd, &r, sizeof r, 0, (struct sockaddr *)&to, sizeof to);
     }
 }
 

@@ -109,6 +109,22 @@ namespace Chic.Tests
             get { string p = Path.Combine(State, "device.log"); return File.Exists(p) ? File.ReadAllText(p) : ""; }
         }
 
+        /// <summary>
+        /// A remote control key, sent to a message window as the device sends it.
+        /// </summary>
+        public static void Key(string window, int key)
+        {
+            Assert.NotEqual(0, PostMessage(FindWindow(null, window), Chic_Main.inter_comm.MSG_INTER_REMOCON, key, 0));
+        }
+
+        /// <summary>
+        /// An event of the device, sent to every window.
+        /// </summary>
+        public static void Event(int msg, int wParam = 0)
+        {
+            PostMessage(new IntPtr(0xFFFF), (uint)msg, wParam, 0);
+        }
+
         public static T Ui<T>(Func<T> f)
         {
             T result = (T)ui.Invoke(f);

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using FenvaLia;
 using Xunit;
 using static Chic.Tests.Device;
+using inter_comm = Chic_Main.inter_comm;
 using Player = FenvaLia.FenvaLia;
 
 namespace Chic.Tests
@@ -43,7 +44,7 @@ namespace Chic.Tests
         /// <summary>
         /// An AVI file whose main header gives 25 frames a second for the given length.
         /// </summary>
-        public static void Avi(string path, int seconds)
+        public static void Avi(string path, int seconds, int width = 320, int height = 240)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
@@ -51,7 +52,7 @@ namespace Chic.Tests
                 w.Write("RIFF".ToCharArray()); w.Write(92); w.Write("AVI LIST".ToCharArray()); w.Write(68);
                 w.Write("hdrlavih".ToCharArray()); w.Write(56);
                 w.Write(40000); w.Write(0); w.Write(0); w.Write(0); w.Write(25 * seconds);
-                w.Write(0); w.Write(1); w.Write(0); w.Write(320); w.Write(240); w.Write(new byte[16]);
+                w.Write(0); w.Write(1); w.Write(0); w.Write(width); w.Write(height); w.Write(new byte[16]);
             }
         }
 
@@ -345,6 +346,143 @@ namespace Chic.Tests
             Assert.Equal(2, Ui(() => player.g_mMinute));
             Assert.Equal(5, Ui(() => player.g_mSecond));
             Assert.Equal(3725, Ui(() => (int)Field(player, "g_tot_time")));
+        }
+
+        static string Selected(Player p)
+        {
+            return Ui(() => ((INFOSTRUCT)p.g_cur_selected_item.Tag).name);
+        }
+
+        [Fact]
+        public void RemoteKeysPlaySeekMoveStopListAndHideOnlyWhileThePlayerShows()
+        {
+            Player player = PlayA();
+            Key("FenvaLia", inter_comm.REMOCON_PLAY);
+            Assert.True(WaitFor(() => player.g_playing == 2));
+            Key("FenvaLia", inter_comm.REMOCON_PLAY);
+            Assert.True(WaitFor(() => player.g_playing == 1));
+            int time = Time(player);
+            Key("FenvaLia", inter_comm.REMOCON_FF);
+            Assert.True(WaitFor(() => Time(player) >= time + 10, 2000));
+            Key("FenvaLia", inter_comm.REMOCON_REW);
+            Assert.True(WaitFor(() => Time(player) < time + 5, 2000));
+            Key("FenvaLia", inter_comm.REMOCON_NEXT);
+            Assert.True(WaitFor(() => Selected(player) != "a.avi"));
+            Key("FenvaLia", inter_comm.REMOCON_PREV);
+            Assert.True(WaitFor(() => Selected(player) == "a.avi" && player.g_playing == 1));
+            Key("FenvaLia", inter_comm.REMOCON_STOP);
+            Assert.True(WaitFor(() => player.g_playing == 0));
+
+            Key("FenvaLia", inter_comm.REMOCON_UP);
+            Assert.True(WaitFor(() => Selected(player) != "a.avi"));
+            Key("FenvaLia", inter_comm.REMOCON_DOWN);
+            Key("FenvaLia", inter_comm.REMOCON_OK);
+            Assert.True(WaitFor(() => Selected(player) == "a.avi" && player.g_playing == 1));
+            Choose(player, "..");
+            Key("FenvaLia", inter_comm.REMOCON_LIST);
+            Assert.True(WaitFor(() => Names(player).Contains("a.avi") && Selected(player) == "a.avi"));
+
+            Key("FenvaLia", inter_comm.REMOCON_HIDE);
+            Assert.True(WaitFor(() => !player.Visible && player.g_playing == 2));
+            Key("FenvaLia", inter_comm.REMOCON_PLAY);
+            Pump(500);
+            Assert.Equal(2, Playing(player));
+        }
+
+        [Fact]
+        public void RemovingTheCardWarnsStopsItsMovieAndRebuildsTheListAndInsertingItBringsTheListBack()
+        {
+            Player player = PlayA();
+            Directory.Move("/" + Sd, "/" + Sd + ".out");
+            try
+            {
+                Event(inter_comm.MSG_INTER_STORAGE_OUT, 0);
+                Assert.True(WaitFor(() => player.sdwarn != null && player.sdwarn.Visible));
+                Assert.True(WaitFor(() => player.g_playing == 0));
+                Assert.True(WaitFor(() => player.sdwarn == null, 5000));
+                Assert.Equal(new[] { "USB Disk" }, Names(player));
+            }
+            finally
+            {
+                Directory.Move("/" + Sd + ".out", "/" + Sd);
+            }
+            Event(inter_comm.MSG_INTER_STORAGE_IN, 0);
+            Assert.True(WaitFor(() => Names(player).Contains("SDMMC Disk")));
+        }
+
+        [Fact]
+        public void TheRearCameraPausesAMovieAndResumesItButKeepsAPauseTheUserChose()
+        {
+            Player player = PlayA();
+            Event(inter_comm.MSG_INTER_CAM_IN);
+            Assert.True(WaitFor(() => player.g_playing == 2));
+            Event(inter_comm.MSG_INTER_CAM_OUT);
+            Assert.True(WaitFor(() => player.g_playing == 1));
+
+            Tap(player, "pb_play_pause");
+            Event(inter_comm.MSG_INTER_CAM_IN);
+            Event(inter_comm.MSG_INTER_CAM_OUT);
+            Pump(500);
+            Assert.Equal(2, Playing(player));
+        }
+
+        [Fact]
+        public void PipStartsTheNavigationBesideThePlayerAndEnlargesGoesFullAndIsReleased()
+        {
+            string navi = "/" + Sd + "/SpeedNavi_Gini/Bin";
+            Directory.CreateDirectory(navi);
+            File.Copy("/windows/GiNi_CAV.exe", navi + "/GiNi_CAV.exe");
+            Player player = PlayA();
+            try
+            {
+                Tap(player, "pb_pip");
+                Assert.True(WaitFor(() => player.g_PIP && player.g_PIP_status == 1 && player.Left == 400, 20000));
+                Assert.NotEqual(IntPtr.Zero, FindWindow(null, "GiNi"));
+                Tap(player, "pb_pip_enlarge");
+                Assert.True(WaitFor(() => player.g_PIP_status == 2 && player.Left == 200 && player.Width == 600));
+                Tap(player, "pb_pip_enlarge");
+                Assert.True(WaitFor(() => !player.g_PIP && player.Left == 0 && player.Width == 800));
+
+                // The navigation started for picture-in-picture: it takes it again.
+                Tap(player, "pb_pip");
+                Assert.True(WaitFor(() => player.g_PIP && player.g_PIP_status == 1 && player.Left == 400));
+                Key("FenvaLia", inter_comm.REMOCON_HIDE);
+                Assert.True(WaitFor(() => !player.g_PIP && !player.Visible));
+            }
+            finally
+            {
+                System.Diagnostics.Process.Start("pkill", "-f GiNi_CAV").WaitForExit();
+            }
+        }
+
+        static SDWarningDlg Warning(int opt)
+        {
+            SDWarningDlg w = null;
+            Assert.True(WaitFor(() => (w = Application.OpenForms.OfType<SDWarningDlg>().FirstOrDefault(f => f.Visible)) != null));
+            Assert.Equal(opt, (int)Field(w, "g_opt"));
+            Ui(() => w.Close());
+            return w;
+        }
+
+        [Fact]
+        public void PipIsRefusedForALargeMovieAndByANavigationThatStartedOnItsOwn()
+        {
+            Avi(movies + "/big.avi", 30, 1280, 720);
+            Player player = Start();
+            Choose(player, "SDMMC Disk");
+            Choose(player, "Movies");
+            Choose(player, "big.avi");
+            Tap(player, "pb_pip");
+            Warning(2);
+
+            Open(() => new Form { Text = "GiNi" });
+            Assert.True(WaitFor(() => FindWindow(null, "GiNi") != IntPtr.Zero));
+            Choose(player, "a.avi");
+            Tap(player, "pb_pip");
+            Warning(3);
+            PostMessage(FindWindow(null, "FenvaLia"), inter_comm.MSG_INTER_PIP_ANSWER, -1, 0);
+            Warning(3);
+            Assert.False(Ui(() => player.g_PIP));
         }
     }
 }

@@ -391,5 +391,147 @@ namespace Chic.Tests
                 File.Delete(dmb);
             }
         }
+
+        [Fact]
+        public void RemoteKeysMoveAndRunTheQuickMenuOnlyWhileItShows()
+        {
+            QuickMenuDlg quick = (QuickMenuDlg)QuickMenu;
+            Key("QuickMenuDlg_MsgWindow", inter_comm.REMOCON_DOWN);
+            Pump(300);
+            Assert.Equal(0, Ui(() => quick.g_cur_fmenu));
+
+            Key("Chic_Main_MsgWindow", inter_comm.REMOCON_MENU);
+            Assert.True(WaitFor(() => quick.Visible));
+            for (int i = 0; i < 7; i++)
+                Key("QuickMenuDlg_MsgWindow", inter_comm.REMOCON_DOWN);
+            Key("QuickMenuDlg_MsgWindow", inter_comm.REMOCON_LEFT);
+            Assert.True(WaitFor(() => quick.g_cur_fmenu == 4));
+            Key("QuickMenuDlg_MsgWindow", inter_comm.REMOCON_RIGHT);
+            Key("QuickMenuDlg_MsgWindow", inter_comm.REMOCON_OK);
+            Assert.True(WaitFor(() => !quick.Visible && Page("pb_set_func") != null));
+        }
+
+        [Fact]
+        public void RemoteKeysMuteAndWithoutAnFmDialogSwitchAndStepTheTransmitterInItsPopup()
+        {
+            Key("Chic_Main_MsgWindow", inter_comm.REMOCON_MUTE);
+            Assert.True(WaitFor(() => SYS_GetAudioMute() == 1));
+            Key("Chic_Main_MsgWindow", inter_comm.REMOCON_MUTE);
+            Assert.True(WaitFor(() => SYS_GetAudioMute() == 0));
+
+            Key("Chic_Main_MsgWindow", inter_comm.REMOCON_FMT);
+            Assert.True(WaitFor(() => SYS_FMTxGetPower() != 0 && Config.FMT == 1));
+            Assert.True(Ui(() => OpenForm("FMTPopupDlg") != null));
+            Key("Chic_Main_MsgWindow", inter_comm.REMOCON_FMT_FREQ);
+            Assert.True(WaitFor(() => Config.FMT_freq == "95.5" && SYS_FMTxGetFreq() == 9550));
+            Assert.True(WaitFor(() => OpenForm("FMTPopupDlg") == null, 3000));
+
+            // The open FM dialog takes the transmitter keys.
+            FMTDlg dlg = (FMTDlg)OpenSetting("pb_set_fmt");
+            Key("Chic_Main_MsgWindow", inter_comm.REMOCON_FMT);
+            Key("FMTDlg_MsgWindow", inter_comm.REMOCON_FMT_FREQ);
+            Assert.True(WaitFor(() => (double)Field(dlg, "g_cur_freq") > 95.55));
+            Assert.Equal(1, Config.FMT);
+            Key("FMTDlg_MsgWindow", inter_comm.REMOCON_UP);
+            Key("FMTDlg_MsgWindow", inter_comm.REMOCON_LEFT);
+            Assert.True(WaitFor(() => !dlg.g_fmt_func));
+            Key("FMTDlg_MsgWindow", inter_comm.REMOCON_OK);
+            Assert.True(WaitFor(() => dlg.IsDisposed));
+            Assert.Equal(0, Config.FMT);
+            Assert.Equal(0u, SYS_FMTxGetPower());
+        }
+
+        [Fact]
+        public void RemoteKeysChooseARowOfTheFunctionDialogAndChangeItAndItsBarsFollowTheDevice()
+        {
+            Set_FuncDlg dlg = (Set_FuncDlg)OpenSetting("pb_set_func");
+            Key("Set_FuncDlg_MsgWindow", inter_comm.REMOCON_DOWN);
+            Key("Set_FuncDlg_MsgWindow", inter_comm.REMOCON_RIGHT);
+            Assert.True(WaitFor(() => SYS_GetBrightness() == 10));
+            Assert.Equal(1, Ui(() => dlg.g_cur_fmenu));
+            Key("Set_FuncDlg_MsgWindow", inter_comm.REMOCON_VOLUP);
+            Assert.True(WaitFor(() => SYS_GetVolume() == 8));
+
+            Control bar = Find(dlg, "pb_vol_level");
+            int width = Ui(() => bar.Width);
+            PostMessage(FindWindow(null, "Set_FuncDlg_MsgWindow"), inter_comm.MSG_INTER_SETTING_VOLUMEUP, 1, 0);
+            Assert.True(WaitFor(() => bar.Width == width + 34));
+            PostMessage(FindWindow(null, "Set_FuncDlg_MsgWindow"), inter_comm.MSG_INTER_SETTING_BRIGHTNESS, 60, 0);
+            Assert.True(WaitFor(() => (int)Field(dlg, "g_br_level") == 60));
+        }
+
+        [Fact]
+        public void OkKeyPressesTheSystemScreensOkAndThePopupsDelete()
+        {
+            Form dlg = OpenSetting("pb_set_touch");
+            Key("Set_MultiDlg_MsgWindow", inter_comm.REMOCON_OK);
+            Assert.True(WaitFor(() => dlg.IsDisposed));
+            Assert.Contains("touch calibration", Log);
+
+            Write("/" + Sd + "/Upgrade/OS/nk.rom", "os");
+            Set_MultiDlg multi = (Set_MultiDlg)OpenSetting("pb_set_upgrade");
+            Form popup = Open(() => new PopupDlg(multi));
+            Key("PopupDlg_MsgWindow", inter_comm.REMOCON_OK);
+            Assert.True(WaitFor(() => popup.IsDisposed));
+            Assert.False(Directory.Exists("/" + Sd + "/Upgrade"));
+        }
+
+        [Fact]
+        public void RemovingTheSdCardRestartsTheDeviceUnderNavigationOrTripAndStopsAnUpgrade()
+        {
+            Form navi = Open(() => new Form { Text = "GiNi" });
+            Assert.True(WaitFor(() => FindWindow(null, "GiNi") != IntPtr.Zero));
+            Event(inter_comm.MSG_INTER_STORAGE_OUT, 1);
+            Event(inter_comm.MSG_INTER_STORAGE_OUT, 0);
+            Form info = WaitForForm("InfoDlg");
+            Assert.Equal(1, (int)Field(info, "g_opt"));
+            Assert.True(WaitFor(() => info.IsDisposed && Log.Contains("reboot"), 5000));
+            Ui(() => navi.Close());
+            navi = Open(() => new Form { Text = "TRIP" });
+            Assert.True(WaitFor(() => FindWindow(null, "GiNi") == IntPtr.Zero && FindWindow(null, "TRIP") != IntPtr.Zero));
+            Event(inter_comm.MSG_INTER_STORAGE_OUT, 0);
+            info = WaitForForm("InfoDlg");
+            Assert.Equal(3, (int)Field(info, "g_opt"));
+            Ui(() => { info.Close(); navi.Close(); });
+
+            Set_MultiDlg dlg = Open(() => new Set_MultiDlg(1, main));
+            Ui(() => dlg.g_upgrading = true);
+            Event(inter_comm.MSG_INTER_STORAGE_OUT, 0);
+            Assert.Equal(10, (int)Field(WaitForForm("InfoDlg"), "g_opt"));
+            Assert.True(WaitFor(() => dlg.IsDisposed, 5000));
+        }
+
+        [Fact]
+        public void TripAndSystemDataEventsShowTheirNoticesAndBrokenDataIsResetBeforeTheRestart()
+        {
+            Event(inter_comm.MSG_INTER_TRIP_NOT_GENUINE);
+            Form info = WaitForForm("InfoDlg");
+            Assert.Equal(11, (int)Field(info, "g_opt"));
+            Ui(() => info.Close());
+
+            WriteConfig(s => s.g_setting_info.Volume = 3);
+            Event(inter_comm.MSG_INTER_SYSDATA_BROKEN);
+            Assert.Equal(12, (int)Field(WaitForForm("InfoDlg"), "g_opt"));
+            Assert.True(WaitFor(() => Config.Volume == 7));
+            Assert.True(WaitFor(() => Log.Contains("reboot"), 6000));
+        }
+
+        [Fact]
+        public void TheRearCameraClosesDmbAndLeavesAMovieToPauseWithTheirNotices()
+        {
+            Form dmb = Open(() => new Form { Text = "Chic_TDMBPlayer" });
+            Assert.True(WaitFor(() => FindWindow(null, "Chic_TDMBPlayer") != IntPtr.Zero));
+            Event(inter_comm.MSG_INTER_CAM_IN);
+            Form info = WaitForForm("InfoDlg");
+            Assert.Equal("dmboff_rearon", (string)Field(info, "g_path"));
+            Assert.True(WaitFor(() => dmb.IsDisposed && info.IsDisposed));
+
+            Form movie = Open(() => new Form { Text = "FenvaLiaDlg" });
+            Assert.True(WaitFor(() => FindWindow(null, "FenvaLiaDlg") != IntPtr.Zero));
+            Event(inter_comm.MSG_INTER_CAM_IN);
+            Assert.Equal("movieoff_rearon", (string)Field(WaitForForm("InfoDlg"), "g_path"));
+            Pump(500);
+            Assert.False(Ui(() => movie.IsDisposed));
+        }
     }
 }
