@@ -14,9 +14,8 @@ static class Program
     [DllImport("coredll.dll")]
     static extern int PostMessage(IntPtr hwnd, uint msg, int wParam, int lParam);
 
-    // Chic_Main.inter_comm.MSG_INTER_UPGRADE_DONE and MSG_INTER_UPGRADE_FAIL
-    const uint UPGRADE_DONE = 0x910;
-    const uint UPGRADE_FAIL = 0x911;
+    const uint UPGRADE_DONE = Chic_Main.inter_comm.MSG_INTER_UPGRADE_DONE;
+    const uint UPGRADE_FAIL = Chic_Main.inter_comm.MSG_INTER_UPGRADE_FAIL;
 
     static int Main(string[] args)
     {
