@@ -54,8 +54,6 @@ namespace Chic_Main
             {
                 return;
             }
-            // An open FM dialog takes the transmitter keys itself.
-            bool fmtdlg = InfoDlg.FindWindow(null, "FMTDlg_MsgWindow") != IntPtr.Zero;
             if (owner is Chic_Main)
             {
                 Chic_Main main = (Chic_Main)owner;
@@ -63,7 +61,8 @@ namespace Chic_Main
                     main.ShowQuickMenu();
                 else if (key == inter_comm.REMOCON_MUTE)
                     main.SetMute(main.g_setinfo.g_setting_info.Mute == 1 ? 0 : 1);
-                else if ((key == inter_comm.REMOCON_FMT || key == inter_comm.REMOCON_FMT_FREQ) && !fmtdlg)
+                // An open FM dialog takes the transmitter keys itself.
+                else if ((key == inter_comm.REMOCON_FMT || key == inter_comm.REMOCON_FMT_FREQ) && InfoDlg.FindWindow(null, "FMTDlg_MsgWindow") == IntPtr.Zero)
                     main.RemoconFMT(key == inter_comm.REMOCON_FMT_FREQ);
             }
             else if (owner is QuickMenuDlg)
