@@ -115,9 +115,11 @@ namespace Chic_Main
                 menu_MouseUp(pb, null);
             ShowPage(false);
 
-            // The device starts with the saved volume, brightness, mute and transmitter state.
-            // SetFMT also writes config.dat, which makes the card's SysData folder, where the
-            // movie player keeps its settings.
+            // The device starts with the saved volume, brightness, mute and transmitter state,
+            // read again as SetFMT does: a damaged config.dat has been rewritten with the defaults
+            // by now. SetFMT also writes config.dat, which makes the card's SysData folder, where
+            // the movie player keeps its settings.
+            g_setinfo.ReadConf();
             SYS_SetVolume((uint)g_setinfo.g_setting_info.Volume);
             SYS_SetBrightness((uint)g_setinfo.g_setting_info.Brightness);
             SetFMT(g_setinfo.g_setting_info.FMT);

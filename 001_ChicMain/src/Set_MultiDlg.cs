@@ -801,6 +801,7 @@ namespace Chic_Main
 
 					g_App_up_status = 1;
 					this.Close();
+					return;
 				}
 
 				if (dirs.Length > 0)

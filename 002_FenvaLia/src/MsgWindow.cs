@@ -16,6 +16,8 @@ namespace FenvaLia
         static extern int SendMessage(IntPtr hwnd, uint msg, int wParam, int lParam);
         [DllImport("coredll.dll")]
         static extern int PostMessage(IntPtr hwnd, uint msg, int wParam, int lParam);
+        [DllImport("coredll.dll")]
+        static extern bool SetForegroundWindow(IntPtr hWnd);
         [DllImport("SysCtrl.dll")]
         static extern uint SYS_GetAudioMute();
 
@@ -24,9 +26,11 @@ namespace FenvaLia
         /// </summary>
         public int g_GiNiInitStatus = (int)PIP_STATUS.PIP_NO_ERROR;
         private FenvaLia main;
+        private WarningDlg warndlg;
 
         public MsgWindow(WarningDlg warndlg)
         {
+            this.warndlg = warndlg;
             this.Text = "FenvaLia";
         }
 
@@ -50,6 +54,11 @@ namespace FenvaLia
         {
             if (main == null)
             {
+                // The caution screen takes the remote's OK.
+                if (m.Msg == Chic_Main.inter_comm.MSG_INTER_REMOCON && (int)m.WParam == Chic_Main.inter_comm.REMOCON_OK)
+                {
+                    warndlg.GoRun();
+                }
                 return;
             }
             int wParam = (int)m.WParam;
@@ -81,12 +90,17 @@ namespace FenvaLia
                     }
                     break;
                 case Chic_Main.inter_comm.MSG_INTER_QUICKMENU_SELECT:
-                    // The shell's movie entry brings a hidden player back; another entry goes in
-                    // front of it.
+                    // The shell's movie entry brings a hidden player back and, on the next tick,
+                    // when its window shows, brings it forward with the focus, which takes its
+                    // cover down; another entry goes in front of it.
                     if (wParam == 4)
                     {
                         main.Show();
-                        main.BringToFront();
+                        IntPtr hwnd = main.Handle;
+                        System.Windows.Forms.Timer shown = new System.Windows.Forms.Timer();
+                        shown.Interval = 1;
+                        shown.Tick += (s, e) => { shown.Dispose(); SetForegroundWindow(hwnd); };
+                        shown.Enabled = true;
                     }
                     else
                     {

@@ -398,7 +398,8 @@ intptr_t FindWindow(const char *class_name, const char *title)
     return h ? h : x_find(title);
 }
 
-/* A program's message window stands for its form of the same title. */
+/* A program's message window stands for its form of the same title. The window is raised; gwes.c
+   then puts the TopMost windows and the ones it owns back above it. */
 int SetForegroundWindow(intptr_t hwnd)
 {
     pid_t pid;

@@ -99,7 +99,7 @@ namespace Chic.Tests
             WarningDlg caution = Open(() => new WarningDlg());
             Pump(2500);
             Assert.Null(Ui(() => Application.OpenForms.OfType<Player>().FirstOrDefault()));
-            Tap(caution, "pb_ok");
+            Key("FenvaLia", inter_comm.REMOCON_OK);
             Player player = PlayerOpen();
             Assert.True(WaitFor(() => Names(player).Count == 2));
             Assert.Equal(new[] { "SDMMC Disk", "USB Disk" }, Names(player));
@@ -220,8 +220,17 @@ namespace Chic.Tests
             Choose(player, "SDMMC Disk");
             Choose(player, "Movies");
             Choose(player, "broken.avi");
-            Assert.False(Ui(() => player.g_valid_file));
-            Assert.Equal(0, Playing(player));
+            // After the refusal the next tick of the play clock goes on with another file.
+            bool refusedPlayed = false;
+            Func<string> playing = () => player.g_cur_playing_item == null ? null : ((INFOSTRUCT)player.g_cur_playing_item.Tag).name;
+            Assert.True(WaitFor(() =>
+            {
+                refusedPlayed |= playing() == "broken.avi";
+                return player.g_playing == 1 && player.g_valid_file;
+            }, 10000));
+            Assert.False(refusedPlayed);
+            Assert.NotEqual("broken.avi", Ui(playing));
+            Assert.DoesNotContain("broken.avi", Ui(() => player.g_setinfo.g_setting_info.LastPath));
         }
 
         [Fact]

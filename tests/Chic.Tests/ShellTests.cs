@@ -227,6 +227,13 @@ namespace Chic.Tests
             WriteConfig(s => { s.g_setting_info.Volume = 3; s.g_setting_info.FMT_freq = "9x"; });
             Assert.Equal(3, Config.Volume);
             Assert.True(WaitFor(() => Config.Volume == 7 && Config.FMT_freq == "95.4"));
+
+            // The shell starts the device with the defaults that replace a damaged file.
+            CloseAll();
+            File.WriteAllText("/" + Sd + "/SysData/config.dat", "\x0dVolume : loud");
+            main = Open(() => new Chic_Main.Chic_Main());
+            Assert.Equal(7u, SYS_GetVolume());
+            Assert.Equal(20u, SYS_GetBrightness());
         }
 
         [Fact]
@@ -284,16 +291,19 @@ namespace Chic.Tests
             Assert.Equal(8, (int)Field(info, "g_opt"));
             Assert.True(WaitFor(() => dlg.IsDisposed, 8000));
 
-            // A folder where a program should be copied cannot be written over.
+            // A folder where a file should be copied cannot be written over, and the copy ends there.
             Directory.Delete(up, true);
-            Write(up + "/Source/Apps/x.exe", "program");
-            Directory.CreateDirectory("/" + Nand + "/Apps/x.exe");
+            Write(up + "/Source/x.txt", "notes");
+            Write(up + "/Source/Sub/y.txt", "notes");
+            Directory.CreateDirectory("/" + Nand + "/x.txt");
             dlg = OpenSetting("pb_set_upgrade");
             Ui(() => dlg.BeginInvoke(new Action(() => Tap(dlg, "pb_ok"))));
             info = WaitForForm("InfoDlg");
             Assert.Equal(6, (int)Field(info, "g_opt"));
             Assert.True(WaitFor(() => dlg.IsDisposed, 8000));
-            Directory.Delete("/" + Nand + "/Apps/x.exe");
+            Assert.False(Directory.Exists("/" + Nand + "/Sub"));
+            Assert.Null(OpenForm("InfoDlg"));
+            Directory.Delete("/" + Nand + "/x.txt");
 
             Directory.Delete(up, true);
             dlg = OpenSetting("pb_set_upgrade");
