@@ -94,9 +94,11 @@ static void restack(void)
         if (XGetWindowAttributes(d, kids[i], &a) && a.map_state == IsViewable && !a.override_redirect) shown[m++] = kids[i];
     }
     if (kids) XFree(kids);
+    int top[256];
+    for (int i = 0; i < m; i++) top[i] = level(shown[i], 0);
     for (int l = 0; l < 2; l++)
         for (int i = 0; i < m; i++)
-            if (level(shown[i], 0) == l) want[k++] = shown[i];
+            if (top[i] == l) want[k++] = shown[i];
     /* An owned window below its owner moves to just above it. */
     for (int pass = 0, i = 0; i < m && pass < 64; i++) {
         int j = XGetTransientForHint(d, want[i], &owner) ? index_of(want, m, owner) : -1;
