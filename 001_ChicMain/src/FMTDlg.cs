@@ -152,6 +152,13 @@ namespace Chic_Main
 				{
 					components.Dispose();
 				}
+				if ( offFMTValueBmp != null )
+				{
+					offFMTValueDC.Dispose();
+					offFMTValueBmp.Dispose();
+					offFMTFreqDC.Dispose();
+					offFMTFreqBmp.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -434,7 +441,7 @@ namespace Chic_Main
 
 			DrawDefault();
 
-			DrawFreq(1, this.pb_set_freq_value.CreateGraphics(), g_sel_color, ConvFreq(g_cur_freq));
+			using (Graphics g = this.pb_set_freq_value.CreateGraphics()) DrawFreq(1, g, g_sel_color, ConvFreq(g_cur_freq));
 		}
 
 		private void FreqDown()
@@ -453,7 +460,7 @@ namespace Chic_Main
 
 			DrawDefault();
 
-			DrawFreq(1, this.pb_set_freq_value.CreateGraphics(), g_sel_color, ConvFreq(g_cur_freq));		
+			using (Graphics g = this.pb_set_freq_value.CreateGraphics()) DrawFreq(1, g, g_sel_color, ConvFreq(g_cur_freq));		
 		}
 
 		/// <summary>
@@ -507,6 +514,7 @@ namespace Chic_Main
 						cur_fmtOut = "OFF";
 
 					DrawFreq(0, pb_g, g_sel_color, cur_fmtOut);
+					pb_g.Dispose();
 					break;
 				case 1:
 					// The frequency row cannot be selected while the transmitter is off. The
@@ -521,6 +529,7 @@ namespace Chic_Main
 
 					pb_g		= this.pb_set_freq_value.CreateGraphics();
 					DrawFreq(1, pb_g, g_sel_color, ConvFreq(g_cur_freq));
+					pb_g.Dispose();
 					break;
 			}
 		}
@@ -529,13 +538,13 @@ namespace Chic_Main
 		{
 			if(this.g_fmt_func == true)
 			{
-				DrawFreq(0, this.pb_set_fmt_value.CreateGraphics(), g_nor_color, "ON");
-				DrawFreq(1, this.pb_set_freq_value.CreateGraphics(), g_nor_color, ConvFreq(g_cur_freq));
+				using (Graphics g = this.pb_set_fmt_value.CreateGraphics()) DrawFreq(0, g, g_nor_color, "ON");
+				using (Graphics g = this.pb_set_freq_value.CreateGraphics()) DrawFreq(1, g, g_nor_color, ConvFreq(g_cur_freq));
 			}
 			else
 			{
-				DrawFreq(0, this.pb_set_fmt_value.CreateGraphics(), g_nor_color, "OFF");
-				DrawFreq(1, this.pb_set_freq_value.CreateGraphics(), g_disable_color, ConvFreq(g_cur_freq));
+				using (Graphics g = this.pb_set_fmt_value.CreateGraphics()) DrawFreq(0, g, g_nor_color, "OFF");
+				using (Graphics g = this.pb_set_freq_value.CreateGraphics()) DrawFreq(1, g, g_disable_color, ConvFreq(g_cur_freq));
 			}
 		}
 
@@ -649,6 +658,7 @@ namespace Chic_Main
 				DrawFreq(0, pb_g, g_sel_color, "ON");
 				g_fmt_func = true;
 			}
+			pb_g.Dispose();
 
 			// Redraws the frequency arrows and value enabled or greyed to match the new state.
 			DrawFreqBtn();
@@ -714,8 +724,10 @@ namespace Chic_Main
 			this.pb_set_fmt_left.Image   = new Bitmap(this.GetType().Assembly.GetManifestResourceStream("Chic_Main.Resources.fmt_onoffleft_nor.bmp"));	
 			this.pb_set_fmt_right.Image  = new Bitmap(this.GetType().Assembly.GetManifestResourceStream("Chic_Main.Resources.fmt_onoffright_nor.bmp"));
 			this.pb_set_fmt_value.Image  = new Bitmap(this.GetType().Assembly.GetManifestResourceStream("Chic_Main.Resources.fmt_onoffcen.bmp"));
-			// Draws the arrows and frequency using g_fmt_func as it is now. It defaults to false
-			// until the first paint of the on/off box reads the saved setting.
+			// The saved state and frequency are what the dialog starts from; the arrows and the
+			// frequency are drawn to match.
+			g_fmt_func = g_setinfo.g_setting_info.FMT == 1;
+			g_cur_freq = System.Convert.ToDouble(g_setinfo.g_setting_info.FMT_freq);
 			DrawFreqBtn();
 		
 			this.pb_set_freq_value.Image = new Bitmap(this.GetType().Assembly.GetManifestResourceStream("Chic_Main.Resources.fmt_audiocen.bmp"));
@@ -730,13 +742,13 @@ namespace Chic_Main
 				this.pb_set_freq_left.Image  = new Bitmap(this.GetType().Assembly.GetManifestResourceStream("Chic_Main.Resources.fmt_audioleft_nor.bmp"));
 				this.pb_set_freq_right.Image = new Bitmap(this.GetType().Assembly.GetManifestResourceStream("Chic_Main.Resources.fmt_audioright_nor.bmp"));
 
-				DrawFreq(1, this.pb_set_freq_value.CreateGraphics(), g_nor_color, ConvFreq(g_cur_freq));
+				using (Graphics g = this.pb_set_freq_value.CreateGraphics()) DrawFreq(1, g, g_nor_color, ConvFreq(g_cur_freq));
 			}
 			else
 			{
 				this.pb_set_freq_left.Image  = new Bitmap(this.GetType().Assembly.GetManifestResourceStream("Chic_Main.Resources.fmt_audioleft_non.bmp"));
 				this.pb_set_freq_right.Image = new Bitmap(this.GetType().Assembly.GetManifestResourceStream("Chic_Main.Resources.fmt_audioright_non.bmp"));
-				DrawFreq(1, this.pb_set_freq_value.CreateGraphics(), g_disable_color, ConvFreq(g_cur_freq));
+				using (Graphics g = this.pb_set_freq_value.CreateGraphics()) DrawFreq(1, g, g_disable_color, ConvFreq(g_cur_freq));
 			}
 		}
 
@@ -789,7 +801,7 @@ namespace Chic_Main
 				g_cur_freq = System.Convert.ToDouble(content);
 			}
 			
-			dc.DrawImage(new Bitmap(this.GetType().Assembly.GetManifestResourceStream(bg_res)), 0, 0);
+			using (Bitmap bg = new Bitmap(this.GetType().Assembly.GetManifestResourceStream(bg_res))) dc.DrawImage(bg, 0, 0);
 
 			LogFont lf = new LogFont();
 
@@ -812,12 +824,17 @@ namespace Chic_Main
 
 			// Four black copies offset by one pixel diagonally give the text a 1-pixel outline,
 			// and the coloured copy is drawn on top of them.
-			dc.DrawString(content, lf.ToFont(), new SolidBrush(Color.Black), stringRect, fmt);
-			dc.DrawString(content, lf.ToFont(), new SolidBrush(Color.Black), stringRect1, fmt);
-			dc.DrawString(content, lf.ToFont(), new SolidBrush(Color.Black), stringRect2, fmt);
-			dc.DrawString(content, lf.ToFont(), new SolidBrush(Color.Black), stringRect3, fmt);
+			using (Font font = lf.ToFont())
+			using (SolidBrush black = new SolidBrush(Color.Black))
+			using (SolidBrush brush = new SolidBrush(color))
+			{
+				dc.DrawString(content, font, black, stringRect, fmt);
+				dc.DrawString(content, font, black, stringRect1, fmt);
+				dc.DrawString(content, font, black, stringRect2, fmt);
+				dc.DrawString(content, font, black, stringRect3, fmt);
 
-			dc.DrawString(content, lf.ToFont(), new SolidBrush(color), stringRect4, fmt);
+				dc.DrawString(content, font, brush, stringRect4, fmt);
+			}
 
 			g_frm.DrawImage(bmp, 0, 0);
 		}
@@ -844,14 +861,14 @@ namespace Chic_Main
 			else
 				color = g_disable_color;
 
-			// Draws the saved FMT_freq, which through DrawFreq also replaces g_cur_freq.
-			DrawFreq(1, g, color, this.g_setinfo.g_setting_info.FMT_freq);
+			// Draws the current frequency, which the user may have stepped since it was loaded.
+			DrawFreq(1, g, color, ConvFreq(g_cur_freq));
 		}
 
 		private void FMTDlg_Activated(object sender, System.EventArgs e)
 		{
-			// Reloads the settings each time the dialog becomes active, so the paint handlers show
-			// the current saved values.
+			// Reloads the settings each time the dialog becomes active, so RunOK writes them back
+			// with the other tools' changes kept.
 			this.g_setinfo = new SettingInfo();
 			CheckMute();
 		}
@@ -861,16 +878,14 @@ namespace Chic_Main
 			Graphics g = e.Graphics;
 			
 			string fmt_val = null;
-			// The on/off state is read from the saved setting on every paint of this box, and the
-			// frequency arrows are redrawn to match.
-			if( g_setinfo.g_setting_info.FMT == 1 )
+			// The box shows the state the dialog holds, which Load read from the saved setting and
+			// the user may since have toggled; the frequency arrows are redrawn to match.
+			if( g_fmt_func == true )
 			{
-				g_fmt_func = true;
 				fmt_val = "ON";
 			}
 			else
 			{
-				g_fmt_func = false;
 				fmt_val = "OFF";
 			}
 			

@@ -42,6 +42,11 @@ namespace Chic_Main
 				{
 					components.Dispose();
 				}
+				if (offFMTFreqBmp != null)
+				{
+					offFMTFreqDC.Dispose();
+					offFMTFreqBmp.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -122,6 +127,11 @@ namespace Chic_Main
 		{
 			LoadData();
 			this.timer1.Enabled =false;
+			if(this.pb_on.Image != null)
+			{
+				this.pb_on.Image.Dispose();
+				this.pb_off.Image.Dispose();
+			}
 			// Only 1 shows the "on" button pressed; any other value shows "off" pressed.
 			if(opt == 1)
 			{
@@ -159,6 +169,7 @@ namespace Chic_Main
 			Graphics g = this.pb_freq.CreateGraphics();
 			// Draw
 			DrawFreq( g, g_color,conv);
+			g.Dispose();
 			timer1.Enabled = true;
 
 		}
@@ -212,7 +223,8 @@ namespace Chic_Main
 			g_cur_freq = Convert.ToDouble(content);
 			
 			// BackGround 이미지 그리기.      
-			offFMTFreqDC.DrawImage(new Bitmap(asm.GetManifestResourceStream(path)),0,0);
+			using(Bitmap bg = new Bitmap(asm.GetManifestResourceStream(path)))
+				offFMTFreqDC.DrawImage(bg,0,0);
 						
 			LogFont logFont = new LogFont();
 			logFont.FaceName = "Arial";
@@ -232,11 +244,16 @@ namespace Chic_Main
 			FrmtDrawString.LineAlignment = StringAlignment.Center;  
 			// Four black copies offset one pixel diagonally, then the coloured text on top, give
 			// the digits a dark outline.
-			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(Color.Black),rect,FrmtDrawString);
-			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(Color.Black),rect1,FrmtDrawString);
-			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(Color.Black),rect2,FrmtDrawString);
-			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(Color.Black),rect3,FrmtDrawString);
-			offFMTFreqDC.DrawString(content,logFont.ToFont(),new SolidBrush(color),rect4,FrmtDrawString);
+			using(Font font = logFont.ToFont())
+			using(SolidBrush black = new SolidBrush(Color.Black))
+			using(SolidBrush brush = new SolidBrush(color))
+			{
+				offFMTFreqDC.DrawString(content,font,black,rect,FrmtDrawString);
+				offFMTFreqDC.DrawString(content,font,black,rect1,FrmtDrawString);
+				offFMTFreqDC.DrawString(content,font,black,rect2,FrmtDrawString);
+				offFMTFreqDC.DrawString(content,font,black,rect3,FrmtDrawString);
+				offFMTFreqDC.DrawString(content,font,brush,rect4,FrmtDrawString);
+			}
 
 			// The whole picture is built in the off-screen bitmap first and copied to the target
 			// in one draw.

@@ -110,7 +110,7 @@ namespace Chic_Main
 
 			string Profile_NAND = "HKEY_LOCAL_MACHINE\\System\\StorageManager\\Profiles\\NAND";
 			object value = Microsoft.Win32.Registry.GetValue(Profile_NAND, "Folder", null);
-			g_Flashpath = value.ToString();
+			g_Flashpath = value == null ? null : value.ToString();
 		}
 
 		private void HiddenVerDlg_Load(object sender, EventArgs e)
@@ -120,9 +120,9 @@ namespace Chic_Main
 			// to this list.
 			hwnd2 = listView1.Handle;
 			SysImageListHelper.SetListViewImageList(hwnd2, listView1, sysilsSmall, false);
-			System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(g_Flashpath);
-			// If the flash folder is missing, the list stays empty.
-			if (di.Exists)
+			System.IO.DirectoryInfo di = g_Flashpath == null ? null : new System.IO.DirectoryInfo(g_Flashpath);
+			// If the device names no flash folder, or the folder is missing, the list stays empty.
+			if (di != null && di.Exists)
 			{
 				System.IO.DirectoryInfo[] dis = di.GetDirectories();
 				System.IO.FileInfo[] fia = di.GetFiles();

@@ -18,7 +18,7 @@ namespace Chic_Main
     [DllImport("coredll.dll")]
     public static extern int PostMessage(IntPtr hwnd, uint msg, uint wParam, uint lParam);
     [DllImport("coredll.dll")]
-    static extern int PostMessage(IntPtr handle, [MarshalAs(UnmanagedType.U4)] uint Msg, IntPtr wParam, ref COPYDATASTRUCT lParam);
+    static extern int SendMessage(IntPtr handle, [MarshalAs(UnmanagedType.U4)] uint Msg, IntPtr wParam, ref COPYDATASTRUCT lParam);
     const int WM_KEYDOWN = 0x0100;
     const int VK_ESCAPE = 0x1B;
     const uint WM_CLOSE = 0x0010;
@@ -52,6 +52,11 @@ namespace Chic_Main
       if (disposing && components != null)
       {
         components.Dispose();
+      }
+      // The background that Load gave the notice goes with it.
+      if (disposing && pb_bg.Image != null)
+      {
+        pb_bg.Image.Dispose();
       }
       base.Dispose(disposing);
     }
@@ -202,7 +207,8 @@ namespace Chic_Main
 
       Marshal.Copy(strTemp, 0, CopyData.lpData, strTemp.Length);
 
-      PostMessage(hWndDest, WM_COPYDATA, IntPtr.Zero, ref CopyData);
+      // Sent, not posted: the receiver reads the buffer before it is freed below.
+      SendMessage(hWndDest, WM_COPYDATA, IntPtr.Zero, ref CopyData);
       Marshal.FreeCoTaskMem(CopyData.lpData); //메모리 해제
     }
 
@@ -427,7 +433,10 @@ namespace Chic_Main
       StringFormat cf = new StringFormat();
       cf.Alignment = StringAlignment.Near;
 
-      g.DrawString(contents, contentFont.ToFont(), new SolidBrush(Color.White), rcDraw, cf);
+      using (Font font = contentFont.ToFont())
+      using (SolidBrush brush = new SolidBrush(Color.White))
+        g.DrawString(contents, font, brush, rcDraw, cf);
+      cf.Dispose();
     }
 
   }

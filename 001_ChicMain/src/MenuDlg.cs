@@ -93,12 +93,15 @@ namespace Chic_Main
 
         private void menu_MouseDown(object sender, MouseEventArgs e)
         {
-            // Each press and release decodes a new Bitmap from the embedded resource.
+            // Each press and release decodes a new Bitmap from the embedded resource; the one it
+            // replaces goes with it.
+            if (pb_menu.Image != null) pb_menu.Image.Dispose();
             pb_menu.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.menu_btn_sel.bmp"));
         }
 
         private void menu_MouseUp(object sender, MouseEventArgs e)
         {
+            if (pb_menu.Image != null) pb_menu.Image.Dispose();
             pb_menu.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.menu_btn_nor.bmp"));
         }
 

@@ -80,6 +80,8 @@ namespace Chic_Main
         {
             PictureBox uctrl_Base = (PictureBox)sender;
 
+            // The image it replaces goes with it.
+            if (uctrl_Base.Image != null) uctrl_Base.Image.Dispose();
             uctrl_Base.Image = new Bitmap
             (asm.GetManifestResourceStream("Chic_Main.Resources." + uctrl_Base.Tag.ToString() + "_sel.bmp"));
         }
@@ -88,6 +90,8 @@ namespace Chic_Main
         {
             PictureBox uctrl_Base = (PictureBox)sender;
 
+            // The image it replaces goes with it.
+            if (uctrl_Base.Image != null) uctrl_Base.Image.Dispose();
             uctrl_Base.Image = new Bitmap
             (asm.GetManifestResourceStream("Chic_Main.Resources." + uctrl_Base.Tag.ToString() + "_nor.bmp"));
         }

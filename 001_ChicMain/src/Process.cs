@@ -221,7 +221,8 @@ namespace Chic_Main
         {
             IntPtr hProcess = Process.OpenProcess(PROCESS_TERMINATE, false, (int)processId);
 
-            if (hProcess != new IntPtr(INVALID_HANDLE_VALUE))
+            // OpenProcess reports a failure with a null handle.
+            if (hProcess != IntPtr.Zero)
             {
                 TerminateProcess(hProcess, 0);
                 CloseHandle(hProcess);

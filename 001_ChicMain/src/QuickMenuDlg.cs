@@ -173,21 +173,27 @@ namespace Chic_Main
             DrawDefault();
             switch (g_cur_fmenu) {
                 case 0:
+                    pb_home.Image.Dispose();
                     pb_home.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.quick_home_push.bmp"));
                     break;
                 case 1:
+                    pb_navi.Image.Dispose();
                     pb_navi.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.quick_navi_push.bmp"));
                     break;
                 case 2:
+                    pb_dmb.Image.Dispose();
                     pb_dmb.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.quick_dmb_push.bmp"));
                     break;
                 case 3:
+                    pb_music.Image.Dispose();
                     pb_music.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.quick_music_push.bmp"));
                     break;
                 case 4:
+                    pb_movie.Image.Dispose();
                     pb_movie.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.quick_movie_push.bmp"));
                     break;
                 case 5:
+                    pb_setting.Image.Dispose();
                     pb_setting.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.quick_set_push.bmp"));
                     break;
                 default:
@@ -197,6 +203,9 @@ namespace Chic_Main
         }
 
         public void DrawDefault() {
+            // The images they replace go with them.
+            foreach (PictureBox pb in new PictureBox[] { pb_home, pb_navi, pb_dmb, pb_music, pb_movie, pb_setting })
+                if (pb.Image != null) pb.Image.Dispose();
             pb_home.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.quick_home_nor.bmp"));
             pb_navi.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.quick_navi_nor.bmp"));
             pb_dmb.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.quick_dmb_nor.bmp"));
@@ -209,11 +218,13 @@ namespace Chic_Main
             PictureBox pb = (PictureBox)sender;
             // The resource name comes from the Tag, e.g. "quick_home" gives
             // "Chic_Main.Resources.quick_home_sel.bmp", so each Tag must match its bitmap prefix.
+            if (pb.Image != null) pb.Image.Dispose();
             pb.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources." + pb.Tag.ToString() + "_sel.bmp"));
         }
 
         private void menu_MouseUp(object sender, MouseEventArgs e) {
             PictureBox pb = (PictureBox)sender;
+            if (pb.Image != null) pb.Image.Dispose();
             pb.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources." + pb.Tag.ToString() + "_nor.bmp"));
         }
 

@@ -38,6 +38,8 @@ namespace Chic_Main
 			uint dwShareMode, IntPtr lpSecurityAttributes, 
 			uint dwCreationDisposition, uint dwFlagsAndAttributes, 
 			IntPtr hTemplateFile ); 
+		[ DllImport("coredll.dll", SetLastError = true ) ]
+		private static extern bool CloseHandle( IntPtr hObject );
 
 		[DllImport( "coredll.dll", SetLastError = true )]
 		public static extern int DeviceIoControl( IntPtr hDevice, uint dwIoControlCode,
@@ -563,9 +565,10 @@ namespace Chic_Main
 
 			if( ret == 0 )
 			{
-				// Cases compare the whole returned value with one 6553 step. A value matching no
-				// case leaves g_vol_level as it was, which is 8 on first load.
-				switch(volume)
+				// The low word is the left channel, which SetVolume sets to the level times 6553 as
+				// the right. A value matching no case leaves g_vol_level as it was, which is 8 on
+				// first load.
+				switch(volume & 0xFFFF)
 				{
 					case 0: g_vol_level = 0;
 						break;
@@ -905,6 +908,8 @@ namespace Chic_Main
 			if( hwnd != (IntPtr)0 )
 				SendMessage(hwnd, (int)MsgWindow.Msg.WM_QUICK_MENU_DESTROY, 1, 0);
 			msg.Dispose();
+			// The backlight driver is opened for this dialog alone; the next one opens it again.
+			CloseHandle(hDrv);
 		}
 
 		#region Windows Form Designer generated code

@@ -333,8 +333,9 @@ namespace Chic_Main
 		#region SystemUpgrade() : 업그레이드 기능들
 		private void SystemUpgrade()
 		{
-			Graphics g = pb_bg.CreateGraphics();
-			g.DrawImage(new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.bg.bmp")), 0, 0);
+			using (Graphics g = pb_bg.CreateGraphics())
+			using (Bitmap bg = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.bg.bmp")))
+				g.DrawImage(bg, 0, 0);
 			pb_contents.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.upg2_textbox.bmp"));
 			pb_ok.Hide();
 			pb_cancel.Hide();
@@ -503,7 +504,8 @@ namespace Chic_Main
 		{
 			// 클래스 멤버의 텍스트 출력 방식 변경
 			pb_progress_contents.BringToFront();
-			offProgContentDC.DrawImage(new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.progress_contents_bg.bmp")), 0, 0);
+			using (Bitmap bg = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.progress_contents_bg.bmp")))
+				offProgContentDC.DrawImage(bg, 0, 0);
 
 			LogFont lf = new LogFont();
 			lf.FaceName = "Arial";
@@ -517,7 +519,9 @@ namespace Chic_Main
 			StringFormat sf = new StringFormat();
 			sf.Alignment = StringAlignment.Near;
 
-			offProgContentDC.DrawString(content, lf.ToFont(), new SolidBrush(g_color), r, sf);
+			using (Font font = lf.ToFont())
+			using (SolidBrush brush = new SolidBrush(g_color))
+				offProgContentDC.DrawString(content, font, brush, r, sf);
 			g.DrawImage(offProgContentBmp, 0, 0);
 		}
 		#endregion
@@ -898,7 +902,7 @@ namespace Chic_Main
 
 			string targetfilename = target.Substring(target.LastIndexOf("\\") + 1);
 			string targetpath = target.Substring(0, target.LastIndexOf("\\") + 1);
-			string targetfilename_wo_ext = targetfilename.Substring(0, targetfilename.IndexOf("."));
+			string targetfilename_wo_ext = targetfilename.IndexOf(".") < 0 ? targetfilename : targetfilename.Substring(0, targetfilename.IndexOf("."));
 
 			foreach (string s in g_process_list)
 			{
@@ -909,7 +913,7 @@ namespace Chic_Main
 					FileInfo fi = new FileInfo(g_setinfo.g_setting_info.Flashpath + @"\upgraded.inf");
 					if (!fi.Exists)
 					{
-						fi.Create();
+						fi.Create().Close();
 					}
 
 					break;
@@ -930,6 +934,8 @@ namespace Chic_Main
 			long readsofar = 0;
 			int c = 0;
 			int ratio = 1;
+			FileStream file1 = null;
+			FileStream file2 = null;
 
 			while (true)
 			{
@@ -944,7 +950,8 @@ namespace Chic_Main
 					}
 					fi = null;
 
-					FileStream file1 = new FileStream(source, FileMode.Open, FileAccess.ReadWrite);
+					// The source is only read, so a write-protected card serves as well.
+					file1 = new FileStream(source, FileMode.Open, FileAccess.Read);
 					long filesize = file1.Length;
 
 					fi = new FileInfo(target);
@@ -958,7 +965,7 @@ namespace Chic_Main
 					}
 					fi = null;
 
-					FileStream file2 = new FileStream(target, FileMode.Create, FileAccess.Write);
+					file2 = new FileStream(target, FileMode.Create, FileAccess.Write);
 
 					if (filesize > 680 * 1024)
 					{
@@ -1007,6 +1014,9 @@ namespace Chic_Main
 				}
 				catch (Exception)
 				{
+					// A failed copy leaves neither file open.
+					if (file1 != null) file1.Close();
+					if (file2 != null) file2.Close();
 				}
 
 				break;
@@ -1407,7 +1417,10 @@ namespace Chic_Main
 
 				StringFormat sf = new StringFormat();
 				sf.Alignment = StringAlignment.Near;
-				g.DrawString(Version, lf.ToFont(), new SolidBrush(g_color), r, sf);
+				using (Font font = lf.ToFont())
+				using (SolidBrush brush = new SolidBrush(g_color))
+					g.DrawString(Version, font, brush, r, sf);
+				g.Dispose();
 			}
 		}
 

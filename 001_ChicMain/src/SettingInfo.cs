@@ -57,8 +57,9 @@ namespace Chic_Main
                 FileInfo fi_data = new FileInfo(g_data_path);
                 if (fi_data.Exists == true)
                 {
-                    read_data = File.Open(g_data_path, FileMode.Open, FileAccess.Read, FileShare.None);
-                    brread_data = new BinaryReader(read_data, Encoding.ASCII);
+                    // Other tools may read the file at the same moment, after the change broadcast.
+                    read_data = File.Open(g_data_path, FileMode.Open, FileAccess.Read, FileShare.Read);
+                    brread_data = new BinaryReader(read_data, Encoding.Default);
                     string str_data = brread_data.ReadString();
                     brread_data.Close();
                     read_data.Close();
@@ -178,6 +179,7 @@ namespace Chic_Main
         // 重設系統設定
         public void ResetConf()
         {
+            FileStream file_path = null;
             try
             {
                 DirectoryInfo d_info = new DirectoryInfo(g_setting_info.SDpath);
@@ -197,7 +199,7 @@ namespace Chic_Main
                         DeleteFile(fileinfo.FullName);
                         System.Threading.Thread.Sleep(100);
                     }
-                    FileStream file_path = new FileStream(g_data_path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+                    file_path = new FileStream(g_data_path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
                     BinaryWriter file_list = new BinaryWriter(file_path, Encoding.Default);
                     // Writes the same defaults that ReadConf assigns when the card is absent.
                     // BinaryWriter.Write(string) puts a length prefix before the text, so the file
@@ -216,6 +218,9 @@ namespace Chic_Main
             }
             catch
             {
+                // A failed write leaves the file free for the next one.
+                if (file_path != null)
+                    file_path.Close();
             }
         }
 
@@ -240,6 +245,7 @@ namespace Chic_Main
                 {
                     d_info.Create();
                 }
+                FileStream file_path = null;
                 try
                 {
                     FileInfo fileinfo = new FileInfo(g_data_path);
@@ -249,7 +255,7 @@ namespace Chic_Main
                         System.Threading.Thread.Sleep(100);
                     }
                     string wsetdata = "StartShellFlag : " + g_setting_info.StartShellFlag.ToString() + "\r\nStartShellPath : " + g_setting_info.StartShellPath + "\r\npathNavi : " + g_setting_info.pathNavi + "\r\nPaging : " + g_setting_info.Paging.ToString() + "\r\nMute : " + g_setting_info.Mute.ToString() + "\r\nSpeakerMute : " + g_setting_info.SpeakerMute.ToString() + "\r\nFMT : " + g_setting_info.FMT.ToString() + "\r\nFMT_freq : " + g_setting_info.FMT_freq + "\r\nVolume : " + g_setting_info.Volume.ToString() + "\r\nBrightness : " + g_setting_info.Brightness.ToString() + "\r\nWavClick : " + g_setting_info.WavClick.ToString();
-                    FileStream file_path = new FileStream(g_data_path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+                    file_path = new FileStream(g_data_path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
                     BinaryWriter file_list = new BinaryWriter(file_path, Encoding.Default);
                     file_list.Write(wsetdata);
                     file_list.Close();
@@ -257,6 +263,8 @@ namespace Chic_Main
                 }
                 catch
                 {
+                    if (file_path != null)
+                        file_path.Close();
                 }
             }
         }

@@ -80,6 +80,9 @@ namespace FenvaLia
 				{
 					components.Dispose();
 				}
+				// The bitmaps Load gave the boxes go with them.
+				foreach(PictureBox pb in new PictureBox[] { pb_caption_left, pb_caption_value, pb_caption_right, pb_fontsize_left, pb_fontsize_value, pb_fontsize_right, pb_language_left, pb_language_value, pb_language_right, pb_ok, pb_exit })
+					if(pb.Image != null) pb.Image.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -320,6 +323,7 @@ namespace FenvaLia
 			// event.
 			Graphics g = pb_caption_value.CreateGraphics();
 			DrawCaptionInfo(g);
+			g.Dispose();
 		}
 
 
@@ -333,7 +337,7 @@ namespace FenvaLia
 			}
 			// The button background is drawn first so that it covers the previous text before the
 			// new text is drawn.
-			g.DrawImage(new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources.Setting_Btn.bmp")),0,0);
+			using(Bitmap bg = new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources.Setting_Btn.bmp"))) g.DrawImage(bg,0,0);
 			DrawContent(g,caption,16,Color.LightGray,StringAlignment.Center,StringAlignment.Center,0,0,pb_caption_value.Width,pb_caption_value.Height);
 		}
 
@@ -351,11 +355,12 @@ namespace FenvaLia
 			g_fontsize = fontsize;
 			Graphics g = pb_fontsize_value.CreateGraphics();
 			DrawFontSize(g);
+			g.Dispose();
 		}
 
 		private void DrawFontSize(Graphics g) 
 		{
-			g.DrawImage(new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources.Setting_Btn.bmp")),0,0);
+			using(Bitmap bg = new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources.Setting_Btn.bmp"))) g.DrawImage(bg,0,0);
 			DrawContent(g,g_fontsize.ToString()+"pt",16,Color.LightGray,StringAlignment.Center,StringAlignment.Center,0,0,pb_caption_value.Width,pb_caption_value.Height);
 		}
 
@@ -373,6 +378,7 @@ namespace FenvaLia
 
 			Graphics g = pb_language_value.CreateGraphics();
 			DrawLanguage(g);
+			g.Dispose();
 		}
 
 		private void DrawLanguage(Graphics g)
@@ -392,7 +398,7 @@ namespace FenvaLia
 					language = "외국어";
 					break;
 			}
-			g.DrawImage(new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources.Setting_Btn.bmp")),0,0);
+			using(Bitmap bg = new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources.Setting_Btn.bmp"))) g.DrawImage(bg,0,0);
 			DrawContent(g,language,16,Color.LightGray,StringAlignment.Center,StringAlignment.Center,0,0,pb_caption_value.Width,pb_caption_value.Height);
 		}
 
@@ -445,12 +451,14 @@ namespace FenvaLia
 			// The resource name is built from the Tag. For example, "movie_popok" becomes
 			// "FenvaLia.Resources.movie_popok_sel.bmp". Every tagged box therefore needs
 			// both a "_sel" and a "_nor" bitmap under that name.
+			if(pb.Image != null) pb.Image.Dispose();
 			pb.Image = new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources."+pb.Tag.ToString()+"_sel.bmp"));
 		}
 
 		private void menu_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			PictureBox pb = (PictureBox)sender;
+			if(pb.Image != null) pb.Image.Dispose();
 			pb.Image = new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources."+pb.Tag.ToString()+"_nor.bmp"));
 		}
 
@@ -464,9 +472,11 @@ namespace FenvaLia
 				str_caption = "자막숨김";
 			}
 			DrawContent(g,str_caption,16,Color.LightGray,StringAlignment.Center,StringAlignment.Center,0,0,pb_caption_value.Width,pb_caption_value.Height);
+			g.Dispose();
 
 			g = pb_fontsize_value.CreateGraphics();
 			DrawContent(g,fontsize.ToString()+"pt",16,Color.LightGray,StringAlignment.Center,StringAlignment.Center,0,0,pb_caption_value.Width,pb_caption_value.Height);
+			g.Dispose();
 
 			switch(g_language)
 			{
@@ -482,6 +492,7 @@ namespace FenvaLia
 			}
 			g = pb_language_value.CreateGraphics();
 			DrawContent(g,str_caption,16,Color.LightGray,StringAlignment.Center,StringAlignment.Center,0,0,pb_caption_value.Width,pb_caption_value.Height);
+			g.Dispose();
 		}
 
 		public void DrawContent(Graphics g, String content, int fontsize, Color color, StringAlignment horizon, StringAlignment vetical, int x, int y, int width, int height)
@@ -498,7 +509,10 @@ namespace FenvaLia
 			StringFormat sf = new StringFormat();
 			sf.Alignment = horizon;
 			sf.LineAlignment = vetical;
-			g.DrawString(content, lf.ToFont(), new SolidBrush(Color.LightGray), r, sf);
+			using(Font font = lf.ToFont())
+			using(SolidBrush brush = new SolidBrush(Color.LightGray))
+				g.DrawString(content, font, brush, r, sf);
+			sf.Dispose();
 		}
 
 		private void pb_caption_value_Paint(object sender, System.Windows.Forms.PaintEventArgs e)

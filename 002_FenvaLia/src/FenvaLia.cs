@@ -654,14 +654,14 @@ namespace FenvaLia
 
         /// <summary>
         /// x is a left margin: the text rectangle runs from x to width, so x 8 and width 83 give
-        /// 8..83. The LogFont is shared and refilled on every call.
+        /// 8..83. The LogFont is shared and refilled on every call, fontsize its height.
         /// </summary>
         public void DrawContent(Graphics g, String content, int fontsize, Color color, StringAlignment horizon, StringAlignment vetical, int x, int y, int width, int height)
         {
             lf.FaceName = "굴림";
             lf.ClipPrecision = LogFontClipPrecision.Stroke;
             lf.Weight = LogFontWeight.ExtraBold;
-            lf.Height = 0x0010;
+            lf.Height = fontsize;
             lf.Quality = LogFontQuality.AntiAliased;
             Rectangle rect = new Rectangle(x, y, width - x, height);
             sf.Alignment = horizon;
@@ -2280,7 +2280,7 @@ namespace FenvaLia
             g = null;
             g1 = null;
             pb_play_pause.Image = b_sub_play_nor;
-            pb_play_pause.Tag = "sub_pause";
+            pb_play_pause.Tag = "sub_play";
         }
 
         private void CheckNPlayPause()
@@ -2588,8 +2588,9 @@ namespace FenvaLia
             // 종료 필터링
             if (Cursor.Current == Cursors.WaitCursor)
             {
-                // Any wait cursor (storage wait, selection or seek) makes closing return before
-                // stopping or saving.
+                // Any wait cursor (storage wait, selection or seek) keeps the player open: the close
+                // is cancelled before stopping or saving.
+                e.Cancel = true;
                 return;
             }
             Hide();
@@ -2673,7 +2674,7 @@ namespace FenvaLia
             }
             else
             {
-                g.FillRectangle(new SolidBrush(CHROMAKEY_COLOR),this.Left,this.Top,this.Width, this.Height);
+                g.FillRectangle(new SolidBrush(CHROMAKEY_COLOR),0,0,this.Width, this.Height);
             }
         }
 
@@ -3181,6 +3182,7 @@ namespace FenvaLia
 
                 DrawContent(offPlayTimeDC, res, 14, Color.LightGray, StringAlignment.Near, StringAlignment.Center, 8, 0, pb_curtime.Width, pb_curtime.Height);
                 g.DrawImage(offPlayTimeBmp, 0, 0);
+                g.Dispose();
 
 
                 if (g_tot_time != 0)
@@ -3910,7 +3912,7 @@ namespace FenvaLia
                 pb_timebar_scroll.Left = g_min_timebar_scroll_pos;
             }
 
-            if ((pb_timebar_scroll.Left - pb_timebar_scroll.Width) > g_max_timebar_scroll_pos)
+            if (pb_timebar_scroll.Left > g_max_timebar_scroll_pos)
             {
                 pb_timebar_scroll.Left = g_max_timebar_scroll_pos;
             }

@@ -93,7 +93,10 @@ namespace FenvaLia
 			StringFormat sf = new StringFormat();
 			sf.Alignment = horizon;
 			sf.LineAlignment = vetical;
-			g.DrawString(content, logfont.ToFont(), new SolidBrush(Color.LightGray), rect, sf);
+			using(Font font = logfont.ToFont())
+			using(SolidBrush brush = new SolidBrush(Color.LightGray))
+				g.DrawString(content, font, brush, rect, sf);
+			sf.Dispose();
 		}
 		private void timer1_Tick(object sender, EventArgs e)
 		{

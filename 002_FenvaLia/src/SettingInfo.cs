@@ -58,9 +58,10 @@ namespace FenvaLia
         // 무비 환경설정 파일처리
         public void ReadConf()
         {
+            FileStream iConfigFile = null;
             try
             {
-                FileStream iConfigFile = File.Open(g_data_path, FileMode.Open, FileAccess.Read, FileShare.None);
+                iConfigFile = File.Open(g_data_path, FileMode.Open, FileAccess.Read, FileShare.None);
                 BinaryReader iRead = new BinaryReader(iConfigFile, Encoding.Default);
 
                 // Reads the whole file as one length-prefixed string, the form WriteConf's
@@ -104,7 +105,10 @@ namespace FenvaLia
             catch
             {
                 // On any failure these four go back to the CreateConf defaults; LastPath and
-                // LastPlayedTime keep whatever was read before the failure.
+                // LastPlayedTime keep whatever was read before the failure. The file is let go,
+                // so that WriteConf can replace it.
+                if (iConfigFile != null)
+                    iConfigFile.Close();
                 g_setting_info.StartCaution_Movie = 0;
                 g_setting_info.Caption = 1;
                 g_setting_info.FontSize = 48;
@@ -117,7 +121,8 @@ namespace FenvaLia
             try
             {
                 FileStream iConfigFile = new FileStream(g_data_path, FileMode.Create, FileAccess.Write, FileShare.None);
-                StreamWriter iWrite = new StreamWriter(iConfigFile, Encoding.UTF8);
+                // Written as WriteConf writes it, a length-prefixed string, which is what ReadConf reads.
+                BinaryWriter iWrite = new BinaryWriter(iConfigFile, Encoding.Default);
 
                 string iInput = "StartCaution_Movie : 0" +
                                     "\r\nCaption : 1" +
@@ -152,6 +157,7 @@ namespace FenvaLia
 
         public void WriteConf()
         {
+            FileStream iConfigFile = null;
             try
             {
                 // 파일정보 읽기
@@ -162,7 +168,7 @@ namespace FenvaLia
                     DeleteFile(file_info.FullName);
                     // Waits 100 ms between deleting and recreating the file.
                     System.Threading.Thread.Sleep(100);
-                    FileStream iConfigFile = new FileStream(g_data_path, FileMode.Create, FileAccess.Write, FileShare.None);
+                    iConfigFile = new FileStream(g_data_path, FileMode.Create, FileAccess.Write, FileShare.None);
                     BinaryWriter iWrite = new BinaryWriter(iConfigFile, Encoding.Default);
 
                     // One Write call stores a length prefix and the text, so ReadConf gets it back
@@ -182,6 +188,8 @@ namespace FenvaLia
             }
             catch
             {
+                if (iConfigFile != null)
+                    iConfigFile.Close();
             }
         }
     }

@@ -118,11 +118,16 @@ namespace FenvaLia
 
             // Order matters: the four black copies go first and the white text last, so the white
             // stays on top of the outline.
-            g.DrawString(content, System.Drawing.Font.FromLogFont(lfnt), new SolidBrush(Color.Black), drawrect_outline, drawFormat);
-            g.DrawString(content, System.Drawing.Font.FromLogFont(lfnt), new SolidBrush(Color.Black), drawrect_outline2, drawFormat);
-            g.DrawString(content, System.Drawing.Font.FromLogFont(lfnt), new SolidBrush(Color.Black), drawrect_outline3, drawFormat);
-            g.DrawString(content, System.Drawing.Font.FromLogFont(lfnt), new SolidBrush(Color.Black), drawrect_outline4, drawFormat);
-            g.DrawString(content, System.Drawing.Font.FromLogFont(lfnt), new SolidBrush(Color.White), drawrect, drawFormat);
+            using (Font font = System.Drawing.Font.FromLogFont(lfnt))
+            using (SolidBrush black = new SolidBrush(Color.Black))
+            using (SolidBrush white = new SolidBrush(Color.White))
+            {
+                g.DrawString(content, font, black, drawrect_outline, drawFormat);
+                g.DrawString(content, font, black, drawrect_outline2, drawFormat);
+                g.DrawString(content, font, black, drawrect_outline3, drawFormat);
+                g.DrawString(content, font, black, drawrect_outline4, drawFormat);
+                g.DrawString(content, font, white, drawrect, drawFormat);
+            }
         }
     }
 }

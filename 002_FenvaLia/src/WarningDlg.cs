@@ -85,7 +85,9 @@ namespace FenvaLia
         /// </history>
         private void menu_MouseDown(object sender, MouseEventArgs e)
         {
-            // Pressed image while held; MouseUp restores the normal one.
+            // Pressed image while held; MouseUp restores the normal one. The image each replaces
+            // goes with it.
+            if (pb_ok.Image != null) pb_ok.Image.Dispose();
             pb_ok.Image = new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources.moviecaution_ok_sel.bmp"));
         }
         /// <summary>
@@ -98,6 +100,7 @@ namespace FenvaLia
         /// </history>
         private void menuMouseUp(object sender, MouseEventArgs e)
         {
+            if (pb_ok.Image != null) pb_ok.Image.Dispose();
             pb_ok.Image = new Bitmap(asm.GetManifestResourceStream("FenvaLia.Resources.moviecaution_ok_nor.bmp"));
         }
         /// <summary>

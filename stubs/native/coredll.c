@@ -569,10 +569,13 @@ void *LocalFree(void *mem) { free(mem); return NULL; }
 
 intptr_t CreateFile(const char *name, uint32_t access, uint32_t share, void *sa, uint32_t disposition, uint32_t flags, intptr_t tmpl)
 {
-    (void)access; (void)share; (void)sa; (void)disposition; (void)flags; (void)tmpl;
+    (void)access; (void)sa; (void)disposition; (void)flags; (void)tmpl;
     if (name && !strcmp(name, "BKL1:")) {
+        /* Opened with share mode 0, the driver is this handle's alone until it is closed. */
+        for (int i = 1; i < 256; i++)
+            if (handles[i].type == H_BKL && (!share || !handles[i].count)) { errno = 32; /* ERROR_SHARING_VIOLATION */ return -1; }
         intptr_t h = new_handle(H_BKL);
-        if (h) return h;
+        if (h) { handles[h - 0x100].count = share; return h; }
     }
     errno = ENOENT;
     return -1;
@@ -589,7 +592,7 @@ int DeviceIoControl(intptr_t h, uint32_t code, unsigned char *in, uint32_t in_si
     return 1;
 }
 
-/* The device's wave driver is mono: only the low word of the volume is kept and returned. */
+/* The wave volume as the driver keeps it: the left channel in the low word, the right in the high. */
 int waveOutGetVolume(void *hwo, uint32_t *volume)
 {
     (void)hwo;
@@ -600,7 +603,7 @@ int waveOutGetVolume(void *hwo, uint32_t *volume)
 int waveOutSetVolume(void *hwo, uint32_t volume)
 {
     (void)hwo;
-    wce_dev()->wave_volume = volume & 0xFFFF;
+    wce_dev()->wave_volume = volume;
     return 0;
 }
 

@@ -14,7 +14,7 @@
 
 typedef struct {
     uint32_t magic;
-    uint32_t wave_volume;   /* low word of waveOutSetVolume: 6553 per volume level */
+    uint32_t wave_volume;   /* waveOutSetVolume's value: 6553 per volume level in each word */
     uint32_t mono_mute, line_mute, hp_mute, fmt_mute;
     uint32_t brightness;    /* backlight level as the settings write it: 0 brightest .. 80 */
     uint32_t fm_power, fm_freq, fm_gain;
@@ -43,7 +43,7 @@ static inline wce_device *wce_dev(void)
         dev = mmap(NULL, sizeof(wce_device), PROT_READ | PROT_WRITE, MAP_SHARED, fd, 0);
         close(fd);
         if (dev->magic != 0x43484943) {
-            dev->wave_volume = 7 * 6553;
+            dev->wave_volume = 7u * 6553 * 0x10001;
             dev->fmt_mute = 1;
             dev->brightness = 20;
             dev->fm_freq = 9540;

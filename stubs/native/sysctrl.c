@@ -7,12 +7,12 @@
 
 #define LEVEL_STEP 6553
 
-uint32_t SYS_GetVolume(void) { return (wce_dev()->wave_volume + LEVEL_STEP / 2) / LEVEL_STEP; }
+uint32_t SYS_GetVolume(void) { return ((wce_dev()->wave_volume & 0xFFFF) + LEVEL_STEP / 2) / LEVEL_STEP; }
 
 int SYS_SetVolume(uint32_t level)
 {
     if (level > 10) return 0;
-    wce_dev()->wave_volume = level * LEVEL_STEP;
+    wce_dev()->wave_volume = level * LEVEL_STEP * 0x10001u;
     return 1;
 }
 

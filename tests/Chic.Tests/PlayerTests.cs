@@ -340,6 +340,14 @@ namespace Chic.Tests
             Assert.True(WaitFor(() => set.g_setting_info.FontSize == 48));
             Assert.Equal(1, set.g_setting_info.Caption);
             Assert.Equal(0, set.g_setting_info.StartCaution_Movie);
+            // The new file is in the form that is read back, and no read keeps it open, also of a
+            // damaged file.
+            string path = "/" + Sd + "/SysData/MovieConfig.dat";
+            using (BinaryReader r = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.None)))
+                Assert.StartsWith("StartCaution_Movie : 0", r.ReadString());
+            File.WriteAllText(path, "damaged");
+            Ui(() => new FenvaLia.SettingInfo());
+            File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
             Ui(() => { set.g_setting_info.Caption = 0; set.g_setting_info.LastPath = "x"; set.WriteConf(); });
             Setting_Info read = Ui(() => new FenvaLia.SettingInfo().g_setting_info);
             Assert.Equal(0, read.Caption);

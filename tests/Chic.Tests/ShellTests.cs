@@ -160,6 +160,15 @@ namespace Chic.Tests
             Tap(dlg, "pb_mainmenu");
             Assert.Equal(4, Config.StartShellFlag);
             Assert.EndsWith("Chic_Main.exe", Config.StartShellPath);
+
+            // Opened again, the dialog has the backlight driver the first one let go and shows the
+            // volume that it set.
+            Tap(dlg, "pb_vol_up");
+            Tap(dlg, "pb_exit");
+            dlg = OpenSetting("pb_set_func");
+            Assert.Equal(9, (int)Field(dlg, "g_vol_level"));
+            Tap(dlg, "pb_br_up");
+            Assert.Equal(0u, SYS_GetBrightness());
         }
 
         [Fact]
@@ -167,8 +176,12 @@ namespace Chic.Tests
         {
             WriteConfig(set => set.g_setting_info.FMT_freq = "107.9");
             Form dlg = OpenSetting("pb_set_fmt");
+            // A repaint of the value boxes, as when the screen is uncovered, keeps what was chosen.
+            Action repaint = () => Ui(() => { dlg.Controls["pb_set_fmt_value"].Refresh(); dlg.Controls["pb_set_freq_value"].Refresh(); });
             Tap(dlg, "pb_set_fmt_right");
+            repaint();
             Tap(dlg, "pb_set_freq_right");
+            repaint();
             Tap(dlg, "pb_ok");
 
             Assert.True(WaitFor(() => dlg.IsDisposed));
@@ -228,6 +241,12 @@ namespace Chic.Tests
             Assert.Equal(3, Config.Volume);
             Assert.True(WaitFor(() => Config.Volume == 7 && Config.FMT_freq == "95.4"));
 
+            // Another tool reading the file at the same moment leaves it as it is.
+            WriteConfig(s => s.g_setting_info.Volume = 3);
+            using (File.Open("/" + Sd + "/SysData/config.dat", FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.Equal(3, Config.Volume);
+            Assert.Equal(3, Config.Volume);
+
             // The shell starts the device with the defaults that replace a damaged file.
             CloseAll();
             File.WriteAllText("/" + Sd + "/SysData/config.dat", "\x0dVolume : loud");
@@ -266,6 +285,7 @@ namespace Chic.Tests
             Write(up + "/OS/nk.rom", "os");
             Write(up + "/Source/Apps/new.exe", "program");
             Write(up + "/Source/readme.txt", "notes");
+            Write(up + "/Source/LICENSE", "terms");
             Form dlg = OpenSetting("pb_set_upgrade");
 
             // The popup is modal: the tap returns once it is answered.
@@ -274,6 +294,7 @@ namespace Chic.Tests
             Assert.NotNull(popup);
             Assert.Equal("program", File.ReadAllText("/" + Nand + "/Apps/new.exe"));
             Assert.Equal("notes", File.ReadAllText("/" + Nand + "/readme.txt"));
+            Assert.Equal("terms", File.ReadAllText("/" + Nand + "/LICENSE"));
             Tap(popup, "pb_popup_yes");
 
             Assert.False(Directory.Exists(up));
@@ -325,6 +346,22 @@ namespace Chic.Tests
             ListViewItem main = Ui(() => view.FindItemWithText("Chic_Main.exe"));
             Assert.Equal("1.0.0.0", Ui(() => main.SubItems[1].Text));
             Assert.Equal(0, Ui(() => view.Items.Count - view.Items.Count + main.ImageIndex));
+
+            // A device that names no flash folder gets an empty list.
+            Ui(() => list.Close());
+            Microsoft.Win32.RegistryKey nand = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"System\StorageManager\Profiles\NAND", true);
+            nand.DeleteValue("Folder");
+            try
+            {
+                for (int i = 0; i < 10; i++)
+                    Tap(Find(dlg, "pb_bg"), 750, 60);
+                list = WaitForForm("HiddenVerDlg");
+                Assert.Equal(0, Ui(() => ((ListView)Find(list, "listView1")).Items.Count));
+            }
+            finally
+            {
+                nand.SetValue("Folder", Nand);
+            }
         }
 
         [Fact]
