@@ -376,13 +376,13 @@ namespace Chic_Main
 					this.Close();
 					break;
 				case "sub_quick":
-					if((IntPtr)0 != winHwnd)
+					if(IntPtr.Zero != winHwnd)
 					{
 						SendMessage(winHwnd, WM_SHOWALL, 0, 0);
 					}
 					break;
 				case "sub_muteon":
-					if(winHwnd != (IntPtr)0)
+					if(winHwnd != IntPtr.Zero)
 					{
 						SendMessage(winHwnd, WM_MUTE_SET_MUTE, 0, 0);
 					}
@@ -398,7 +398,7 @@ namespace Chic_Main
 					if(0 == uiVol)
 						return;
 
-					if(winHwnd != (IntPtr)0)
+					if(winHwnd != IntPtr.Zero)
 					{
 						SendMessage(winHwnd, WM_MUTE_SET_UNMUTE, 0, 0);
 					}
@@ -574,7 +574,7 @@ namespace Chic_Main
 					this.g_setinfo.WriteConf();
 
 					IntPtr winHwnd = FindWindow(null, "Chic_Main_MsgWindow");
-					if(winHwnd != (IntPtr)0)
+					if(winHwnd != IntPtr.Zero)
 					{
 						SendMessage(winHwnd, WM_FMT_SET_ON, 1, 0);
 					}
@@ -596,7 +596,7 @@ namespace Chic_Main
 				main.CheckMute();
 
 				IntPtr winHwnd = FindWindow(null, "Chic_Main_MsgWindow");
-				if(winHwnd != (IntPtr)0)
+				if(winHwnd != IntPtr.Zero)
 				{
 					SendMessage(winHwnd, WM_FMT_SET_ON, 0, 0);
 				}
@@ -842,7 +842,7 @@ namespace Chic_Main
 		private void FMTDlg_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			IntPtr winHwnd = FindWindow(null, "Chic_Main_MsgWindow");
-			if(winHwnd != (IntPtr)0)
+			if(winHwnd != IntPtr.Zero)
 			{
 				SendMessage(winHwnd, WM_QUICK_FORM, 1, 0);
 			}

@@ -87,7 +87,7 @@ namespace Chic_Main
             if (hwnd != IntPtr.Zero)
             {
                 // wParam 0 marks a tap; the closing handler sends the same message with wParam 1.
-                MenuDlg.SendMessage(hwnd, 0x801, 0, 0);
+                MenuDlg.SendMessage(hwnd, inter_comm.MSG_INTER_SETTING_QUICKRECALL, 0, 0);
             }
         }
 
@@ -112,7 +112,7 @@ namespace Chic_Main
             {
                 // Same message as a tap, but wParam 1 reports that the menu is closing, not that
                 // it should open.
-                SendMessage(hwnd, 0x801, 1, 0);
+                SendMessage(hwnd, inter_comm.MSG_INTER_SETTING_QUICKRECALL, 1, 0);
             }
             // Runs whether or not the message window was found, so main never keeps a reference to
             // a closed dialog.

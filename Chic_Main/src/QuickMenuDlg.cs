@@ -53,13 +53,13 @@ namespace Chic_Main
         public static extern IntPtr GetForegroundWindow();
 
         /// <summary>
-        /// Posts 7025 to the movie manager window only when its dialog window exists.
+        /// Posts MSG_INTER_MOVIE_ANTIFLICKER to the movie manager window only when its dialog window exists.
         /// </summary>
         private void SetMovieAntiFlicker() {
             IntPtr wnd = FindWindow(null, "FenvaLiaDlg");
             if (wnd != IntPtr.Zero) {
                 wnd = FindWindow(null, "FenvaLia");
-                PostMessage(wnd, 7025, 0, 0); //2012-08-08
+                PostMessage(wnd, inter_comm.MSG_INTER_MOVIE_ANTIFLICKER, 0, 0); //2012-08-08
             }
         }
 
@@ -151,13 +151,13 @@ namespace Chic_Main
         }
 
         /// <summary>
-        /// Posts message 2052 to every top-level window, with wParam the chosen entry: 0 home, 1
+        /// Posts MSG_INTER_QUICKMENU_SELECT to every top-level window, with wParam the chosen entry: 0 home, 1
         /// navi, 2 dmb, 3 music, 4 movie, 5 setting. PostMessage returns at once, so the menu hides
         /// without waiting for any listener.
         /// </summary>
         private void SendActionMsg(int opt) {
             PostMessage(HWND_BROADCAST, //2012-08-07
-                2052,
+                inter_comm.MSG_INTER_QUICKMENU_SELECT,
                 Convert.ToUInt32(opt),
                 0);
         }

@@ -405,7 +405,7 @@ namespace Chic_Main
 					break;
 				case "sub_muteon":
 					// Forced mute on
-					if( hwnd != (IntPtr)0 )
+					if( hwnd != IntPtr.Zero )
 						SendMessage(hwnd, (int)MsgWindow.Msg.WM_MUTE_CMD, 0, 0);					
 					SetMute();
 					break;
@@ -416,7 +416,7 @@ namespace Chic_Main
 					if( g_vol_level == 0 )
 						return;
 					
-					if( hwnd != (IntPtr)0 )
+					if( hwnd != IntPtr.Zero )
 						SendMessage(hwnd, (int)MsgWindow.Msg.WM_UNMUTE_CMD, 0, 0);
 					
 					SetUnmute();
@@ -434,7 +434,7 @@ namespace Chic_Main
 					SetBRDown();
 					break;
 				case "sub_quick":
-					if( hwnd != (IntPtr)0 )
+					if( hwnd != IntPtr.Zero )
 						SendMessage(hwnd, (int)MsgWindow.Msg.WM_QUICK_MENU_CMD, 0, 0);
 					break;
 			}
@@ -511,12 +511,12 @@ namespace Chic_Main
 			// Touch buttons also broadcast the change, with this window's handle as wParam. The
 			// remote-control path calls RSetVolUP and RSetVolDown directly and skips the
 			// broadcast.
-			PostMessage(HWND_BROADCAST, 0xfdb, ((IntPtr)Handle).ToInt32(), 0);
+			PostMessage(HWND_BROADCAST, inter_comm.MSG_INTER_SETTING_VOLUMEUP, ((IntPtr)Handle).ToInt32(), 0);
 		}
 		private void SetVolDown()
 		{
 			RSetVolDown();
-			PostMessage(HWND_BROADCAST, 0xfdc, ((IntPtr)Handle).ToInt32(), 0);
+			PostMessage(HWND_BROADCAST, inter_comm.MSG_INTER_SETTING_VOLUMEDOWN, ((IntPtr)Handle).ToInt32(), 0);
 		}
 		#endregion
 
@@ -665,7 +665,7 @@ namespace Chic_Main
 
 			// Packs device type, access, function and method as the Windows CTL_CODE macro does.
 			// Here (0x22 << 16) | (2700 << 2) = 0x00222A30.
-			uint IOControl=(uint)( CTL_CODE( FILE_DEVICE_UNKNOWN, 2700, METHOD_BUFFERED, 0 ) );
+			uint IOControl=(uint)( CTL_CODE( FILE_DEVICE_UNKNOWN, 2700, METHOD_BUFFERED, FILE_ANY_ACCESS ) );
             uint BytesReturned=0;
               
 			// hDrv comes from GetBRDriver, which the Load handler calls before any button can
@@ -905,7 +905,7 @@ namespace Chic_Main
 		private void Set_FuncDlg_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			IntPtr hwnd = (IntPtr)FindWindow( null, "Chic_Main_MsgWindow" );
-			if( hwnd != (IntPtr)0 )
+			if( hwnd != IntPtr.Zero )
 				SendMessage(hwnd, (int)MsgWindow.Msg.WM_QUICK_MENU_DESTROY, 1, 0);
 			msg.Dispose();
 			// The backlight driver is opened for this dialog alone; the next one opens it again.

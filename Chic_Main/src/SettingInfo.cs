@@ -170,9 +170,9 @@ namespace Chic_Main
         public void BroadChangeInfo()
         {
             Microsoft.WindowsCE.Forms.Message blMessage = new Microsoft.WindowsCE.Forms.Message();
-            // Posted to HWND_BROADCAST (0xffff) with a private message number so that other tools
+            // Posted to HWND_BROADCAST (0xffff) with MSG_INTER_SETTING_CHANGED so that other tools
             // reread config.dat. PostMessage returns without waiting for them.
-            blMessage = Microsoft.WindowsCE.Forms.Message.Create(new IntPtr(0xffff), 0x800, IntPtr.Zero, IntPtr.Zero);
+            blMessage = Microsoft.WindowsCE.Forms.Message.Create(new IntPtr(0xffff), inter_comm.MSG_INTER_SETTING_CHANGED, IntPtr.Zero, IntPtr.Zero);
             Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref blMessage);
         }
 
