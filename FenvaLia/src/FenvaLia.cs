@@ -521,9 +521,9 @@ namespace FenvaLia
             {
                 return;
             }
-            content.type = 0;
+            content.type = (int)TYPE.TP_DIR;
             // 0:no run 1:run 2:select
-            content.status = 2;
+            content.status = (int)STATUS.ST_SELECT;
             
             content.name = "SDMMC Disk";
             content.path = "\\" + g_SD_path;
@@ -547,10 +547,10 @@ namespace FenvaLia
             {
                 return;
             }
-            int status = 0;
+            int status = (int)STATUS.ST_NONE;
             if (opt == 1)
             {
-                status = 2;
+                status = (int)STATUS.ST_SELECT;
             }
             DirectoryInfo root = new DirectoryInfo(g_USB_path);
 
@@ -558,7 +558,7 @@ namespace FenvaLia
             {
                 return;
             }
-            content.type = 0;
+            content.type = (int)TYPE.TP_DIR;
             // 0:no run 1:run 2:select
             content.status = status;
 
@@ -612,7 +612,7 @@ namespace FenvaLia
                         
                         g_fileList[i].Image = g_filelist_bar;
                         g_cur_selected_item = g_fileList[i];
-                        item.status = 2;
+                        item.status = (int)STATUS.ST_SELECT;
                     }
                     else
                     {
@@ -622,7 +622,7 @@ namespace FenvaLia
                 else
                 {
                     // Otherwise the entry already marked with status 2 gets the highlight bar.
-                    if (item.status == 2)
+                    if (item.status == (int)STATUS.ST_SELECT)
                     {
                         g_fileList[i].Image = g_filelist_bar;
                         g_cur_selected_item = g_fileList[i];
@@ -766,8 +766,8 @@ namespace FenvaLia
             ResetDraw();
             Application.DoEvents();
 
-            content.type = 0;
-            content.status = 0;
+            content.type = (int)TYPE.TP_DIR;
+            content.status = (int)STATUS.ST_NONE;
             // ".." stores the folder being shown; clicking it opens that folder's parent.
             content.name = "..";
             content.path = root.FullName;
@@ -788,8 +788,8 @@ namespace FenvaLia
                             // 다시 서브 디렉토리의 서브 디렉토리가 있는가를 체크함
                             if (IsMovieFolder(subDir))
                             {
-                                content.type = 0;
-                                content.status = 0;
+                                content.type = (int)TYPE.TP_DIR;
+                                content.status = (int)STATUS.ST_NONE;
                                 content.name = subDir.Name;
                                 content.path = subDir.FullName;
                                 MakeList(content);
@@ -839,16 +839,16 @@ namespace FenvaLia
                         {
                             if (subFile.Name == selected_item)
                             {
-                                content.type = 1;
-                                content.status = 2;
+                                content.type = (int)TYPE.TP_FILE;
+                                content.status = (int)STATUS.ST_SELECT;
                                 content.name = subFile.Name;
                                 content.path = subFile.FullName;
                                 MakeList(content);
                             }
                             else
                             {
-                                content.type = 1;
-                                content.status = 0;
+                                content.type = (int)TYPE.TP_FILE;
+                                content.status = (int)STATUS.ST_NONE;
                                 content.name = subFile.Name;
                                 content.path = subFile.FullName;
                                 MakeList(content);
@@ -1542,7 +1542,7 @@ namespace FenvaLia
             {
                 return;
             }
-            if (((INFOSTRUCT)g_cur_selected_item.Tag).type == 0)
+            if (((INFOSTRUCT)g_cur_selected_item.Tag).type == (int)TYPE.TP_DIR)
             {
                 return;
             }
@@ -2092,7 +2092,7 @@ namespace FenvaLia
             {
                 return;
             }
-            if (((INFOSTRUCT)g_cur_selected_item.Tag).type == 0)
+            if (((INFOSTRUCT)g_cur_selected_item.Tag).type == (int)TYPE.TP_DIR)
             {
                 return;
             }
@@ -2106,7 +2106,7 @@ namespace FenvaLia
             {
                 return;
             }
-            if (((INFOSTRUCT)g_cur_selected_item.Tag).type == 0)
+            if (((INFOSTRUCT)g_cur_selected_item.Tag).type == (int)TYPE.TP_DIR)
             {
                 return;
             }
@@ -2293,7 +2293,7 @@ namespace FenvaLia
             // A folder selection never starts playback; the button is reset to play.
             if (g_playing == 0)
             {
-                if (info.type == 0)
+                if (info.type == (int)TYPE.TP_DIR)
                 {
                     pb_play_pause.Image = b_sub_play_nor;
                     pb_play_pause.Tag = "sub_play";
@@ -2627,7 +2627,7 @@ namespace FenvaLia
         // 실행 파일 정보 저장
         private void SaveLastMemoriedData(int opt)
         {
-            if (opt == 1)
+            if (opt == (int)TYPE.TP_FILE)
             {
                 if (!g_valid_file)
                 {
@@ -2857,7 +2857,7 @@ namespace FenvaLia
             INFOSTRUCT tmp1 = (INFOSTRUCT)g_fileList[prev_index].Tag;
             // When a step back that is not from the remote reaches a folder entry, it wraps to the
             // last entry of the list.
-            if (!is_remocon && tmp1.type == 0)
+            if (!is_remocon && tmp1.type == (int)TYPE.TP_DIR)
             {
                 GoLast( opt );
                 ReleaseControl();
@@ -2877,7 +2877,7 @@ namespace FenvaLia
                     INFOSTRUCT tmp_item = (INFOSTRUCT)tmp.Tag;
                     if (opt == true)
                     {
-                        if (tmp_item.type == 0)
+                        if (tmp_item.type == (int)TYPE.TP_DIR)
                         {
                             ReleaseControl();
                             return;
@@ -2897,7 +2897,7 @@ namespace FenvaLia
 
                     if (opt == true)
                     {
-                        if (tmp_item.type == 0)
+                        if (tmp_item.type == (int)TYPE.TP_DIR)
                         {
                             ReleaseControl();
                             return;
@@ -2941,7 +2941,7 @@ namespace FenvaLia
 
             int selindex = 0;
             INFOSTRUCT tmp_item1 = (INFOSTRUCT)g_cur_selected_item.Tag;
-            tmp_item1.status = 0;
+            tmp_item1.status = (int)STATUS.ST_NONE;
             g_cur_selected_item.Tag = tmp_item1;
             if (is_remocon)
             {
@@ -2954,7 +2954,7 @@ namespace FenvaLia
                 {
                     PictureBox tmpsel = g_fileList[i];
 
-                    if (((INFOSTRUCT)tmpsel.Tag).type == 1)
+                    if (((INFOSTRUCT)tmpsel.Tag).type == (int)TYPE.TP_FILE)
                     {
                         selindex = i;
                         g_cur_selected_item = tmpsel;
@@ -2992,7 +2992,7 @@ namespace FenvaLia
             }
 
             INFOSTRUCT tmp_item1 = (INFOSTRUCT)g_cur_selected_item.Tag;
-            tmp_item1.status = 0;
+            tmp_item1.status = (int)STATUS.ST_NONE;
             g_cur_selected_item.Tag = tmp_item1;
             g_cur_selected_item = g_fileList[g_fileList.Count - 1];
             SearchNSetPos();
@@ -3046,7 +3046,7 @@ namespace FenvaLia
                     INFOSTRUCT tmp_item = (INFOSTRUCT)tmp.Tag;
                     if (opt == true)
                     {
-                        if (tmp_item.type == 0)
+                        if (tmp_item.type == (int)TYPE.TP_DIR)
                         {
                             ReleaseControl();
                             return;
@@ -3065,7 +3065,7 @@ namespace FenvaLia
                     INFOSTRUCT tmp_item = (INFOSTRUCT)tmp.Tag;
                     if (opt == true)
                     {
-                        if (tmp_item.type == 0)
+                        if (tmp_item.type == (int)TYPE.TP_DIR)
                         {
                             ReleaseControl();
                             return;
@@ -3214,17 +3214,17 @@ namespace FenvaLia
                 Bitmap back_img = null;
                 INFOSTRUCT item = (INFOSTRUCT)obj.Tag;
 
-                if (item.type == 0)
+                if (item.type == (int)TYPE.TP_DIR)
                 {
                     switch (item.status)
                     {
-                        case 0 :
+                        case (int)STATUS.ST_NONE :
                             back_img = b_sub_fdiconnor;
                             break;
-                        case 1:
+                        case (int)STATUS.ST_PUSH:
                             back_img = b_sub_fdiconpush;
                             break;
-                        case 2:
+                        case (int)STATUS.ST_SELECT:
                             back_img = b_sub_fdiconsel;
                             break;
                     }
@@ -3233,13 +3233,13 @@ namespace FenvaLia
                 {
                     switch (item.status)
                     {
-                        case 0:
+                        case (int)STATUS.ST_NONE:
                             back_img = b_movie_playnor;
                             break;
-                        case 1:
+                        case (int)STATUS.ST_PUSH:
                             back_img = b_movie_playpush;
                             break;
-                        case 2:
+                        case (int)STATUS.ST_SELECT:
                             back_img = b_movie_playsel;
                             break;
                     }
@@ -3270,8 +3270,7 @@ namespace FenvaLia
                 INFOSTRUCT item = (INFOSTRUCT)tmp.Tag;
 
                 // Status 1 shows the pressed icon until MouseUp.
-                int val = 1;
-                item.status = val;
+                item.status = (int)STATUS.ST_PUSH;
                 tmp.Tag = item;
                 tmp.Image = g_filelist_bar;
                 DrawMovieList(tmp);
@@ -3293,10 +3292,10 @@ namespace FenvaLia
                 // Reloads the row image from resources by img_name (for example "list3_nor.bmp"),
                 // or the bar when this entry is the selection.
                 String img = item.img_name + "_nor.bmp";
-                int val = 0;
+                int val = (int)STATUS.ST_NONE;
                 if (g_cur_selected_item == tmp)
                 {
-                    val = 2;
+                    val = (int)STATUS.ST_SELECT;
                     img = "sub_filelist_bar.bmp";
                 }
                 item.status = val;
@@ -3341,7 +3340,7 @@ namespace FenvaLia
                         // restore; for example, "list3" restores g_fileimgList[2].
                         int img = Convert.ToInt32(item.img_name.Substring(4, 1));
                         INFOSTRUCT info = (INFOSTRUCT)g_cur_selected_item.Tag;
-                        info.status = 0;
+                        info.status = (int)STATUS.ST_NONE;
                         g_cur_selected_item.Tag = info;
                         g_cur_selected_item.Image = null;
                         g_cur_selected_item.Image = g_fileimgList[img - 1];
@@ -3350,13 +3349,12 @@ namespace FenvaLia
                 }
 
                 INFOSTRUCT tmp_info = (INFOSTRUCT)obj.Tag;
-                int sel_val = 2;
-                tmp_info.status = sel_val;
+                tmp_info.status = (int)STATUS.ST_SELECT;
                 obj.Tag = tmp_info;
 
                 if (opt == true)
                 {
-                    if (tmp_info.type == 0)
+                    if (tmp_info.type == (int)TYPE.TP_DIR)
                     {
                         // FindMovieFile rebuilds the list, and its DrawItems picks the new
                         // selection.
@@ -3635,7 +3633,7 @@ namespace FenvaLia
             if (g_cur_selected_item != null)
             {
                 INFOSTRUCT info = (INFOSTRUCT)g_cur_selected_item.Tag;
-                if (info.type != 1)
+                if (info.type != (int)TYPE.TP_FILE)
                 {
                     return;
                 }
@@ -3747,13 +3745,13 @@ namespace FenvaLia
         {
             try
             {
-                if (param.type == 1)
+                if (param.type == (int)TYPE.TP_FILE)
                 {
                     FileInfo f_info = new FileInfo(param.path);
                     if (f_info.Exists)
                     {
-                        param.type = 0;
-                        param.status = 2;
+                        param.type = (int)TYPE.TP_DIR;
+                        param.status = (int)STATUS.ST_SELECT;
                         param.name = f_info.Name;
                         param.path = f_info.DirectoryName;
                         FindMovieFile(param, param.name);
