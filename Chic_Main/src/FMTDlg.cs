@@ -426,7 +426,7 @@ namespace Chic_Main
 		{
 			// Rounding to one decimal before stepping keeps repeated 0.1 steps from drifting. For
 			// example, 95.4 steps to 95.5, and anything above 107.9 wraps to 87.5.
-			double tmp_freq = (System.Math.Round(g_cur_freq, 1));
+			double tmp_freq = System.Math.Round(g_cur_freq, 1);
 
 			if(g_fmt_func == false)
 				return;
@@ -446,7 +446,7 @@ namespace Chic_Main
 
 		private void FreqDown()
 		{
-			double tmp_freq = (System.Math.Round(g_cur_freq, 1));
+			double tmp_freq = System.Math.Round(g_cur_freq, 1);
 			
 			if(g_fmt_func == false)
 				return;
@@ -558,7 +558,7 @@ namespace Chic_Main
 				
 				// The frequency is sent in hundredths of a MHz, so 95.4 becomes 9540. Rounding
 				// first keeps a product such as 9539.9999 from truncating to 9539.
-				uint freq   = (uint)(System.Convert.ToInt32(System.Math.Round(g_cur_freq*100)));
+				uint freq   = (uint)System.Convert.ToInt32(System.Math.Round(g_cur_freq*100));
 				uint volume = 115;
 
 				// SetFreq runs only if SetPower succeeds. Settings are saved and the main window
@@ -619,8 +619,7 @@ namespace Chic_Main
 
 		private string ConvFreq(double freq)
 		{
-			string rtn_val = null;
-			rtn_val = freq.ToString();
+			string rtn_val = freq.ToString();
 			if(rtn_val.IndexOf('.') == -1)
 				rtn_val = rtn_val + ".0";
 
@@ -778,7 +777,6 @@ namespace Chic_Main
 			PictureBox pb = this.pb_set_freq_value;
 			Bitmap bmp;
 			Graphics dc;
-			Graphics g_frm = g;
 
 			string bg_res = null;
 			if(opt == 0)
@@ -811,9 +809,9 @@ namespace Chic_Main
 			lf.Height			= 29;
 			lf.Quality			= LogFontQuality.AntiAliased;
 
-			Rectangle stringRect = new Rectangle((-1), (-1), pb.Width, pb.Height);
-			Rectangle stringRect1 = new Rectangle(1, (-1), pb.Width, pb.Height);
-			Rectangle stringRect2 = new Rectangle((-1), 1, pb.Width, pb.Height);
+			Rectangle stringRect = new Rectangle(-1, -1, pb.Width, pb.Height);
+			Rectangle stringRect1 = new Rectangle(1, -1, pb.Width, pb.Height);
+			Rectangle stringRect2 = new Rectangle(-1, 1, pb.Width, pb.Height);
 			Rectangle stringRect3 = new Rectangle(1, 1, pb.Width, pb.Height);
 
 			Rectangle stringRect4 = new Rectangle(0, 0, pb.Width, pb.Height);
@@ -836,7 +834,7 @@ namespace Chic_Main
 				dc.DrawString(content, font, brush, stringRect4, fmt);
 			}
 
-			g_frm.DrawImage(bmp, 0, 0);
+			g.DrawImage(bmp, 0, 0);
 		}
 
 		private void FMTDlg_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -179,9 +179,7 @@ namespace Chic_Main
 		/// </summary>
 		private string ConvFreq(double freq)
 		{
-			string tmp = null;
-
-			tmp = freq.ToString();
+			string tmp = freq.ToString();
 			if(tmp.IndexOf('.') == -1)
 			{
 				tmp +=".0";

@@ -10,7 +10,7 @@ namespace Chic_Main
 	{
 		private string g_Flashpath;
 		private List<string> g_app_list = new List<string>();
-		private nint hwnd2;
+		private IntPtr hwnd2;
 		private SysImageList sysilsSmall = new SysImageList(SysImageListSize.smallIcons);
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.ListView listView1;
@@ -36,13 +36,12 @@ namespace Chic_Main
 			// Stays null when the file has no version resource, so that row's Version column is
 			// blank.
 			string fileVersionString = null;
-			string fileName = path;
 			uint handle, verInfoSize;
-			verInfoSize = GetFileVersionInfoSize(fileName, out handle);
+			verInfoSize = GetFileVersionInfoSize(path, out handle);
 			// The buffer is freed at the end on every path, so any early return added here must
 			// free it first.
 			System.IntPtr buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal((int)verInfoSize);
-			bool success = GetFileVersionInfo(fileName, handle, verInfoSize, buffer);
+			bool success = GetFileVersionInfo(path, handle, verInfoSize, buffer);
 			if (success)
 			{
 				int len;
@@ -73,7 +72,6 @@ namespace Chic_Main
 			if (fin.Extension == ".exe")
 			{
 				System.Windows.Forms.ListViewItem li = new System.Windows.Forms.ListViewItem(fin.Name);
-				sysilsSmall.IconIndex(fin.FullName.Trim(),true);
 				li.ImageIndex = sysilsSmall.IconIndex(fin.FullName.Trim(),true);
 				li.SubItems.Add(this.GetVerInfo(fin.FullName));
 				listView1.Items.Add(li);

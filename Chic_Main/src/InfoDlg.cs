@@ -215,9 +215,8 @@ namespace Chic_Main
     private void MsgCAMOut()
     {
       //부팅디스크에서 사용하는 메시지 윈도우 클래스를 찾는다
-      IntPtr hwnd = IntPtr.Zero;
       // Found by window title. If no such window exists, nothing is posted.
-      hwnd = FindWindow(null, "Chic_Main_MsgWindow");
+      IntPtr hwnd = FindWindow(null, "Chic_Main_MsgWindow");
       if (hwnd != IntPtr.Zero)
       {
         // /화면 이동

@@ -99,8 +99,7 @@ namespace Chic_Main
             /// </summary>
             static private string GetString(byte[] aData, int Offset, int Length)
             {
-                string str = Encoding.Unicode.GetString(aData, Offset, Length);
-                return str;
+                return Encoding.Unicode.GetString(aData, Offset, Length);
             }
 
             static private void SetString(byte[] aData, int Offset, string Value)

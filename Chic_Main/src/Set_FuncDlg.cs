@@ -396,7 +396,7 @@ namespace Chic_Main
 		private void menu_Click(object sender, System.EventArgs e)
 		{
 			PictureBox pb = (PictureBox)sender;
-			IntPtr hwnd = (IntPtr)FindWindow( null, "Chic_Main_MsgWindow" );
+			IntPtr hwnd = FindWindow( null, "Chic_Main_MsgWindow" );
 
 			switch( pb.Tag.ToString() )
 			{
@@ -448,7 +448,7 @@ namespace Chic_Main
 		public void RSetVolUP()
 		{
 			CheckMute();
-			IntPtr hwnd = (IntPtr)FindWindow( null, "Chic_Main_MsgWindow" );
+			IntPtr hwnd = FindWindow( null, "Chic_Main_MsgWindow" );
 			if ( g_vol_level >= 10 )
 			{
 				if( g_mute )
@@ -488,7 +488,7 @@ namespace Chic_Main
 				g_vol_level--;
 				SetVolume();
 
-				IntPtr hwnd = (IntPtr)FindWindow( null, "Chic_Main_MsgWindow" );
+				IntPtr hwnd = FindWindow( null, "Chic_Main_MsgWindow" );
 				if( g_vol_level == 0 ) 
 				{
 					SendMessage(hwnd, (int)MsgWindow.Msg.WM_MUTE_CMD, 0, 0);
@@ -511,12 +511,12 @@ namespace Chic_Main
 			// Touch buttons also broadcast the change, with this window's handle as wParam. The
 			// remote-control path calls RSetVolUP and RSetVolDown directly and skips the
 			// broadcast.
-			PostMessage(HWND_BROADCAST, inter_comm.MSG_INTER_SETTING_VOLUMEUP, ((IntPtr)Handle).ToInt32(), 0);
+			PostMessage(HWND_BROADCAST, inter_comm.MSG_INTER_SETTING_VOLUMEUP, Handle.ToInt32(), 0);
 		}
 		private void SetVolDown()
 		{
 			RSetVolDown();
-			PostMessage(HWND_BROADCAST, inter_comm.MSG_INTER_SETTING_VOLUMEDOWN, ((IntPtr)Handle).ToInt32(), 0);
+			PostMessage(HWND_BROADCAST, inter_comm.MSG_INTER_SETTING_VOLUMEDOWN, Handle.ToInt32(), 0);
 		}
 		#endregion
 
@@ -550,8 +550,7 @@ namespace Chic_Main
 			// they are; any other value drops to the multiple of 10 below it, e.g. 67 becomes 60.
 			if ( (g_br_level != 75) && (g_br_level != 65) && ((g_br_level % 10) != 0) )
 			{	
-				int tmp = g_br_level / 10;
-				g_br_level = tmp * 10;
+				g_br_level = g_br_level / 10 * 10;
 			}
 
 			SetBRScrollPos();
@@ -645,27 +644,24 @@ namespace Chic_Main
 		}
 		private void SetVolume()
 		{
-			uint volume = ContVal();
-			waveOutSetVolume( IntPtr.Zero, volume );
+			waveOutSetVolume( IntPtr.Zero, ContVal() );
 			SetVolScrollPos();
 		}
 				
 		private void SetBrightness()
 		{
-			IntPtr pInBuf = new IntPtr();
-			
 			// The driver gets a 4-byte buffer; only the low byte carries the level (0..80) and the
 			// rest stay 0. Convert.ToByte throws for a level outside 0..255.
 			Byte[] temp_val = new Byte[4];
 			temp_val[0] = Convert.ToByte(g_br_level); 
 
 			// Alloc & Copy
-			pInBuf = (IntPtr)LocalAlloc(LPTR, (uint)temp_val.Length);
+			IntPtr pInBuf = LocalAlloc(LPTR, (uint)temp_val.Length);
 			System.Runtime.InteropServices.Marshal.Copy( temp_val, 0, pInBuf, temp_val.Length );
 
 			// Packs device type, access, function and method as the Windows CTL_CODE macro does.
 			// Here (0x22 << 16) | (2700 << 2) = 0x00222A30.
-			uint IOControl=(uint)( CTL_CODE( FILE_DEVICE_UNKNOWN, 2700, METHOD_BUFFERED, FILE_ANY_ACCESS ) );
+			uint IOControl=CTL_CODE( FILE_DEVICE_UNKNOWN, 2700, METHOD_BUFFERED, FILE_ANY_ACCESS );
             uint BytesReturned=0;
               
 			// hDrv comes from GetBRDriver, which the Load handler calls before any button can
@@ -904,7 +900,7 @@ namespace Chic_Main
 
 		private void Set_FuncDlg_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			IntPtr hwnd = (IntPtr)FindWindow( null, "Chic_Main_MsgWindow" );
+			IntPtr hwnd = FindWindow( null, "Chic_Main_MsgWindow" );
 			if( hwnd != IntPtr.Zero )
 				SendMessage(hwnd, (int)MsgWindow.Msg.WM_QUICK_MENU_DESTROY, 1, 0);
 			msg.Dispose();

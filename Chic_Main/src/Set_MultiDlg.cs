@@ -634,7 +634,7 @@ namespace Chic_Main
 			}
 
 			// 다른 프로그램 종료
-			PostMessage(HWND_BROADCAST, WM_KEYDOWN, VK_ESCAPE, (uint)(IntPtr)Handle);
+			PostMessage(HWND_BROADCAST, WM_KEYDOWN, VK_ESCAPE, (uint)Handle);
 
 			Application.DoEvents();
 			Thread.Sleep(1000);
@@ -1087,14 +1087,13 @@ namespace Chic_Main
 			Cursor.Show();
 
 			// 네비 GiNi 윈도우 찾기
-			IntPtr hwnd = IntPtr.Zero;
-			hwnd = FindWindow(null, "GiNi");
+			IntPtr hwnd = FindWindow(null, "GiNi");
 			if (hwnd != IntPtr.Zero)
 			{
 				msg.SendMsg2GiNi(hwnd, WM_USER_CLOSE, 4, 0);
 			}
 
-			PostMessage(HWND_BROADCAST, WM_KEYDOWN, VK_ESCAPE, (uint)(IntPtr)Handle);
+			PostMessage(HWND_BROADCAST, WM_KEYDOWN, VK_ESCAPE, (uint)Handle);
 
 			// 트립 윈도우 찾기
 			hwnd = FindWindow(null, "TRIP");
@@ -1288,7 +1287,7 @@ namespace Chic_Main
 		#region Form Events
 		private void Set_MultiDlg_Load(object sender, EventArgs e)
 		{
-			offProgContentBmp = new Bitmap(((PictureBox)(pb_progress_contents)).Width, ((PictureBox)(pb_progress_contents)).Height);
+			offProgContentBmp = new Bitmap(pb_progress_contents.Width, pb_progress_contents.Height);
 			offProgContentDC = Graphics.FromImage(offProgContentBmp);
 
 			pb_quick.Image = new Bitmap(asm.GetManifestResourceStream("Chic_Main.Resources.sub_quick_nor.bmp"));

@@ -103,7 +103,7 @@ namespace Chic_Main
                                     // The value is parsed only to check that it is numeric. The
                                     // text itself is what gets stored, so it is written back
                                     // exactly as it was read.
-                                    double test_dd = Convert.ToDouble(data2[1].Trim());
+                                    Convert.ToDouble(data2[1].Trim());
                                     g_setting_info.FMT_freq = data2[1].Trim();
                                 }
                                 catch
@@ -169,10 +169,9 @@ namespace Chic_Main
         // 通知SettingTool設定有改變, 必須重讀Conf
         public void BroadChangeInfo()
         {
-            Microsoft.WindowsCE.Forms.Message blMessage = new Microsoft.WindowsCE.Forms.Message();
             // Posted to HWND_BROADCAST (0xffff) with MSG_INTER_SETTING_CHANGED so that other tools
             // reread config.dat. PostMessage returns without waiting for them.
-            blMessage = Microsoft.WindowsCE.Forms.Message.Create(new IntPtr(0xffff), inter_comm.MSG_INTER_SETTING_CHANGED, IntPtr.Zero, IntPtr.Zero);
+            Microsoft.WindowsCE.Forms.Message blMessage = Microsoft.WindowsCE.Forms.Message.Create(new IntPtr(0xffff), inter_comm.MSG_INTER_SETTING_CHANGED, IntPtr.Zero, IntPtr.Zero);
             Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref blMessage);
         }
 

@@ -465,7 +465,6 @@ namespace FenvaLia
 		private void timer1_Tick(object sender, System.EventArgs e)
 		{
 			timer1.Enabled = false;
-			int fontsize = g_fontsize;
 			string str_caption = "자막보임";
 			Graphics g = pb_caption_value.CreateGraphics();
 			if(g_caption == 0) {
@@ -475,7 +474,7 @@ namespace FenvaLia
 			g.Dispose();
 
 			g = pb_fontsize_value.CreateGraphics();
-			DrawContent(g,fontsize.ToString()+"pt",16,Color.LightGray,StringAlignment.Center,StringAlignment.Center,0,0,pb_caption_value.Width,pb_caption_value.Height);
+			DrawContent(g,g_fontsize.ToString()+"pt",16,Color.LightGray,StringAlignment.Center,StringAlignment.Center,0,0,pb_caption_value.Width,pb_caption_value.Height);
 			g.Dispose();
 
 			switch(g_language)

@@ -667,7 +667,7 @@ namespace FenvaLia
             sf.Alignment = horizon;
             sf.LineAlignment = vetical;
 
-            g.DrawString(content, (lf.ToFont()), new SolidBrush(color), rect, sf);
+            g.DrawString(content, lf.ToFont(), new SolidBrush(color), rect, sf);
         }
 
         /// <summary>
@@ -967,10 +967,7 @@ namespace FenvaLia
 
 		public void CheckVolume()
 		{
-			UInt32 val = 0;
-			
-			val = SYS_GetVolume();
-			g_vol_level = (int)val;
+			g_vol_level = (int)SYS_GetVolume();
 			DrawVolLevel();
 
 		}
@@ -2186,8 +2183,7 @@ namespace FenvaLia
             {
                 return;
             }
-            int c_time = 0;
-            c_time = g_playing_time = g_playing_time - 10;
+            int c_time = g_playing_time = g_playing_time - 10;
             if (c_time < 0)
             {
                 c_time = 0;
@@ -2205,8 +2201,7 @@ namespace FenvaLia
             {
                 return;
             }
-            int c_time = 0;
-            c_time = g_playing_time = g_playing_time + 10;
+            int c_time = g_playing_time = g_playing_time + 10;
             if (c_time > g_tot_time)
             {
                 c_time = g_tot_time;
@@ -2327,7 +2322,7 @@ namespace FenvaLia
                     // chosen file starts at 0. A result of 0 or -1 marks the file unplayable.
                     // g_valid_file then stays false, and StopFile, seeking and full screen are
                     // skipped until another file plays.
-                    int result = PlayFile(str, (double)g_playing_time,g_language);
+                    int result = PlayFile(str, g_playing_time,g_language);
                     str = null;
                     if (result == 0 || result == -1)
                     {
@@ -2449,7 +2444,7 @@ namespace FenvaLia
             }
             // Thumb step per scrolled row is (310 - 140) / (count - 7), rounded. Example: 12
             // entries give 170 / 5 = 34, so after 3 rows the thumb Top is 140 + 102 = 242.
-            double tmp = Convert.ToDouble(g_scroll_max_value - g_scroll_min_value) / Convert.ToDouble((g_fileList.Count - g_fileimgList.Count));
+            double tmp = Convert.ToDouble(g_scroll_max_value - g_scroll_min_value) / Convert.ToDouble(g_fileList.Count - g_fileimgList.Count);
             int pos = (int)Math.Round(tmp);
             g_cur_sel_index = g_cur_sel_index - 1;
             DrawFileList(43);
@@ -2468,7 +2463,7 @@ namespace FenvaLia
             {
                 return;
             }
-            double tmp = Convert.ToDouble(g_scroll_max_value - g_scroll_min_value) / Convert.ToDouble((g_fileList.Count - g_fileimgList.Count));
+            double tmp = Convert.ToDouble(g_scroll_max_value - g_scroll_min_value) / Convert.ToDouble(g_fileList.Count - g_fileimgList.Count);
             int pos = (int)Math.Round(tmp);
             g_cur_sel_index = g_cur_sel_index + 1;
             DrawFileList(-43);
@@ -2479,11 +2474,10 @@ namespace FenvaLia
 
         private void DrawFileList(int val)
         {
-            int tmpval = val;
             // Starts at 1, so entry 0 is never moved by scrolling.
             for (int i = 1; i < g_fileList.Count; i++)
             {
-                g_fileList[i].Top = g_fileList[i].Top + tmpval;
+                g_fileList[i].Top = g_fileList[i].Top + val;
 
                 // The seven rows sit 43 px apart, from Top 94 to 352, and anything outside is
                 // hidden. The exact Top picks the row image and the listN name, which paging and
@@ -2657,10 +2651,8 @@ namespace FenvaLia
         }
         public void SetScreenColor()
         {
-            Graphics g;
-            g = pb_screen.CreateGraphics();
+            Graphics g = pb_screen.CreateGraphics();
 
-            Pen p = new Pen(Color.LightGray);
             if (!g_PIP)
             {
                 if (!g_fullscreen)
@@ -2669,7 +2661,7 @@ namespace FenvaLia
                 }
                 else
                 {
-                    g.FillRectangle(new SolidBrush(CHROMAKEY_COLOR), 0, 0, (int)Screen.PrimaryScreen.Bounds.Width, (int)Screen.PrimaryScreen.Bounds.Height);
+                    g.FillRectangle(new SolidBrush(CHROMAKEY_COLOR), 0, 0, Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height);
                 }
             }
             else
@@ -2750,8 +2742,8 @@ namespace FenvaLia
             this.pb_screen.BringToFront();
             this.pb_screen.Left = 0;
             this.pb_screen.Top = 0;
-            this.pb_screen.Width = (int)Screen.PrimaryScreen.Bounds.Width;
-            this.pb_screen.Height = (int)Screen.PrimaryScreen.Bounds.Height;
+            this.pb_screen.Width = Screen.PrimaryScreen.Bounds.Width;
+            this.pb_screen.Height = Screen.PrimaryScreen.Bounds.Height;
 
             g_fullscreen = true;
             if (g_playing == 1)
@@ -3127,9 +3119,7 @@ namespace FenvaLia
 
             if (g_fullscreen || g_PIP)
             {
-                int tmp = GetPlayTime();
-
-                g_playing_time = tmp;
+                g_playing_time = GetPlayTime();
 
                 GC.Collect();
             }
@@ -3453,20 +3443,17 @@ namespace FenvaLia
             int tmp_pos = 0;
             if (Y > 10)
             {
-                Point tmp = pb_scrollbar_bg.Location;
-                set_pos = tmp.Y + Y - pb_scrollbar.Height / 2;
+                set_pos = pb_scrollbar_bg.Location.Y + Y - pb_scrollbar.Height / 2;
             }
             else
             {
-                Point tmp = pb_scrollbar_bg.Location;
-                set_pos = tmp.Y + Y;
+                set_pos = pb_scrollbar_bg.Location.Y + Y;
 
             }
-            int top = pb_scrollbar_bg.Top;
 
             pb_scrollbar.Top = set_pos;
 
-            double tmpval = Convert.ToDouble(g_scroll_max_value - g_scroll_min_value) / Convert.ToDouble((g_fileList.Count - g_fileimgList.Count));
+            double tmpval = Convert.ToDouble(g_scroll_max_value - g_scroll_min_value) / Convert.ToDouble(g_fileList.Count - g_fileimgList.Count);
             int pos = (int)Math.Round(tmpval);
 
             if (pb_scrollbar.Top == pb_scrollbar_bg.Top)
@@ -3483,18 +3470,18 @@ namespace FenvaLia
             // tmp_pos / pos is integer division, so the index is truncated. Example: 12 entries
             // (step 34) and thumb Top 208 with height 27 give 208 + 13 - 140 = 81, so the index is
             // 2.
-            int sel_index = (int)Math.Round(Convert.ToDouble(tmp_pos / pos));
+            int sel_index = tmp_pos / pos;
 
             if (sel_index != g_cur_sel_index)
             {
                 int val = 0;
                 if (sel_index < g_cur_sel_index)
                 {
-                    val = 43 * (int)Math.Round(Convert.ToDouble(g_cur_sel_index - sel_index));
+                    val = 43 * (g_cur_sel_index - sel_index);
                 }
                 else
                 {
-                    val = -43 * (int)Math.Round(Convert.ToDouble(sel_index - g_cur_sel_index));
+                    val = -43 * (sel_index - g_cur_sel_index);
                 }
 
                 for (int i = 1; i < g_fileList.Count; i++)
@@ -3713,10 +3700,7 @@ namespace FenvaLia
         {
             if (g_last_path != null && g_last_path != "")
             {
-                String str = g_last_path;
-                String[] tmpstr = null;
-
-                tmpstr = str.Split('|');
+                String[] tmpstr = g_last_path.Split('|');
                 //img_name,index,tpye,status,name,path
                 INFOSTRUCT info = new INFOSTRUCT();
 
@@ -3827,7 +3811,7 @@ namespace FenvaLia
             }
             else
             {
-                switch (Convert.ToInt32(info.index) % 7)
+                switch (info.index % 7)
                 {
                     case 0:
                         new_top = 94;
@@ -3857,7 +3841,7 @@ namespace FenvaLia
             int tmptop = (new_top - g_cur_selected_item.Top);
 
 
-            double tmpval = Convert.ToDouble(g_scroll_max_value - g_scroll_min_value) / Convert.ToDouble((g_fileList.Count - g_fileimgList.Count));
+            double tmpval = Convert.ToDouble(g_scroll_max_value - g_scroll_min_value) / Convert.ToDouble(g_fileList.Count - g_fileimgList.Count);
             int pos = (int)Math.Round(tmpval);
 
 
@@ -3979,7 +3963,7 @@ namespace FenvaLia
             bitmap = CreateCompatibleBitmap(hdc, rect.Width, rect.Height);
             if (bitmap != IntPtr.Zero)
             {
-                IntPtr oldBmp = (IntPtr)SelectObject(memDC, bitmap);
+                IntPtr oldBmp = SelectObject(memDC, bitmap);
                 BitBlt(memDC, 0, 0, rect.Width, rect.Height, hdc, 0, 0, SRCCOPY);
 
                 SelectObject(memDC, oldBmp);
