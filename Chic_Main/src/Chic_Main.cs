@@ -23,7 +23,7 @@ namespace Chic_Main
         [DllImport("SysCtrl.dll")]
         static extern bool SYS_SetVolume(uint uiVolume);
         [DllImport("SysCtrl.dll")]
-        static extern bool SYS_SetBrightness(uint uiVolume);
+        static extern bool SYS_SetBrightness(uint uiBrightness);
         [DllImport("SysCtrl.dll")]
         static extern bool SYS_FMTxSetPower(uint uiVoltage);
         [DllImport("SysCtrl.dll")]

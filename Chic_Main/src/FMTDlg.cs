@@ -79,7 +79,7 @@ namespace Chic_Main
 
 		#endregion
 
-		#region Systemctl
+		#region SysCtrl
 		[DllImport("coredll.dll")]
 		public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
 		[DllImport("coredll.dll")]
@@ -559,11 +559,11 @@ namespace Chic_Main
 				// The frequency is sent in hundredths of a MHz, so 95.4 becomes 9540. Rounding
 				// first keeps a product such as 9539.9999 from truncating to 9539.
 				uint freq   = (uint)System.Convert.ToInt32(System.Math.Round(g_cur_freq*100));
-				uint volume = 115;
+				uint power  = 115;
 
 				// SetFreq runs only if SetPower succeeds. Settings are saved and the main window
 				// told only when both succeed, but fmtState is still 1 if either fails.
-				if(SYS_FMTxSetPower(volume) && SYS_FMTxSetFreq(freq))
+				if(SYS_FMTxSetPower(power) && SYS_FMTxSetFreq(freq))
 				{
 					string tmpcur_freq = g_cur_freq.ToString();
 					if(tmpcur_freq.IndexOf('.') == -1)

@@ -10,7 +10,7 @@ namespace Chic_Main
 	{
 		private string g_Flashpath;
 		private List<string> g_app_list = new List<string>();
-		private IntPtr hwnd2;
+		private IntPtr hwnd;
 		private SysImageList sysilsSmall = new SysImageList(SysImageListSize.smallIcons);
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.ListView listView1;
@@ -116,8 +116,8 @@ namespace Chic_Main
 			this.GetFlashPath();
 			// The image list must be attached before items are added, so every ImageIndex refers
 			// to this list.
-			hwnd2 = listView1.Handle;
-			SysImageListHelper.SetListViewImageList(hwnd2, listView1, sysilsSmall, false);
+			hwnd = listView1.Handle;
+			SysImageListHelper.SetListViewImageList(hwnd, listView1, sysilsSmall, false);
 			System.IO.DirectoryInfo di = g_Flashpath == null ? null : new System.IO.DirectoryInfo(g_Flashpath);
 			// If the device names no flash folder, or the folder is missing, the list stays empty.
 			if (di != null && di.Exists)

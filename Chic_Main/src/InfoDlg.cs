@@ -41,7 +41,7 @@ namespace Chic_Main
     const int WM_USER = 0x0400;
     const int WM_COPYDATA = 74;
     const int WM_USER_CLOSE = WM_USER + 11;
-    const uint VM_CAM_OUT = inter_comm.MSG_INTER_CAM_OUT;
+    const uint WM_CAM_OUT = inter_comm.MSG_INTER_CAM_OUT;
     const int MSG_KILL = 2;
     IntPtr g_ptr;
     int g_opt = 0;
@@ -220,7 +220,7 @@ namespace Chic_Main
       if (hwnd != IntPtr.Zero)
       {
         // /화면 이동
-        PostMessage(hwnd, VM_CAM_OUT, 0, 0);
+        PostMessage(hwnd, WM_CAM_OUT, 0, 0);
       }
     }
 
@@ -327,7 +327,7 @@ namespace Chic_Main
               contents = "MOVIE 프로그램을 종료하고\r\nDMB 프로그램을 실행합니다.";
               break;
             case "auxoff_dmbon":
-              // Leaving external input also posts VM_CAM_OUT to the main message window.
+              // Leaving external input also posts WM_CAM_OUT to the main message window.
               MsgCAMOut();
               contents = "외부입력 프로그램을 종료하고\r\nDMB 프로그램을 실행합니다.";
               break;

@@ -61,11 +61,11 @@ namespace Chic_Main
 
         private void menu_Click(object sender, EventArgs e)
         {
-            PictureBox uctrl_Base = (PictureBox)sender;
+            PictureBox pb = (PictureBox)sender;
 
             // Each Tag doubles as a resource-name prefix, e.g. "upg_popok" gives
             // "Chic_Main.Resources.upg_popok_sel.bmp" on press; any other Tag does nothing here.
-            switch (uctrl_Base.Tag.ToString())
+            switch (pb.Tag.ToString())
             {
                 case "upg_popok":
                     this.DelFile();
@@ -78,22 +78,22 @@ namespace Chic_Main
 
         private void menu_MouseDown(object sender, MouseEventArgs e)
         {
-            PictureBox uctrl_Base = (PictureBox)sender;
+            PictureBox pb = (PictureBox)sender;
 
             // The image it replaces goes with it.
-            if (uctrl_Base.Image != null) uctrl_Base.Image.Dispose();
-            uctrl_Base.Image = new Bitmap
-            (asm.GetManifestResourceStream("Chic_Main.Resources." + uctrl_Base.Tag.ToString() + "_sel.bmp"));
+            if (pb.Image != null) pb.Image.Dispose();
+            pb.Image = new Bitmap
+            (asm.GetManifestResourceStream("Chic_Main.Resources." + pb.Tag.ToString() + "_sel.bmp"));
         }
 
         private void menu_MouseUp(object sender, MouseEventArgs e)
         {
-            PictureBox uctrl_Base = (PictureBox)sender;
+            PictureBox pb = (PictureBox)sender;
 
             // The image it replaces goes with it.
-            if (uctrl_Base.Image != null) uctrl_Base.Image.Dispose();
-            uctrl_Base.Image = new Bitmap
-            (asm.GetManifestResourceStream("Chic_Main.Resources." + uctrl_Base.Tag.ToString() + "_nor.bmp"));
+            if (pb.Image != null) pb.Image.Dispose();
+            pb.Image = new Bitmap
+            (asm.GetManifestResourceStream("Chic_Main.Resources." + pb.Tag.ToString() + "_nor.bmp"));
         }
 
         private void PopupDlg_Load(object sender, EventArgs e)

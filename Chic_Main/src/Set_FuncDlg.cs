@@ -60,7 +60,7 @@ namespace Chic_Main
 		private static extern uint SYS_GetBrightness();
 		//set BrightScale Function
 		[DllImport("SysCtrl.dll",CharSet=CharSet.Auto, SetLastError=true)]
-		private static extern bool SYS_SetBrightness(uint uiVolume);
+		private static extern bool SYS_SetBrightness(uint uiBrightness);
 
         // FindWindow
         [DllImport("coredll.dll")]
@@ -873,8 +873,8 @@ namespace Chic_Main
             else
             { 
                 System.IO.FileStream fs=new System.IO.FileStream(FilePath,System.IO.FileMode.Open);
-                System.IO.BinaryReader bw = new System.IO.BinaryReader(fs);
-                int filedata = bw.Read();
+                System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
+                int filedata = br.Read();
 
                 // BinaryReader.Read returns the first character, or -1 for an empty file. An empty
                 // Trip_Car_Shell.dat therefore also selects TripExec.exe; only a leading 0 selects
@@ -889,7 +889,7 @@ namespace Chic_Main
                     rtn = 1;
                 }
 
-                bw.Close();
+                br.Close();
                 fs.Close();
             }	
 

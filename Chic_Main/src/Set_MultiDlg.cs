@@ -47,7 +47,7 @@ namespace Chic_Main
 		private static extern bool SYS_SetVolume(UInt32 uiVolume);
 
 		[DllImport("SysCtrl.dll", EntryPoint = "SYS_SetBrightness", SetLastError = true)]
-		private static extern bool SYS_SetBrightness(UInt32 uiVolume);
+		private static extern bool SYS_SetBrightness(UInt32 uiBrightness);
 
 		// CoreDll API 구문 선언
 		[DllImport("coredll.dll", EntryPoint = "TouchCalibrate")]
@@ -348,27 +348,27 @@ namespace Chic_Main
 		public void BlockUpgrade(int status)
 		{
 			g_upgrading = false;
-			int msg = 0;
+			int notice = 0;
 
 			switch (status)
 			{
 				case 1:
 					g_firmware_up_status = 1;
-					msg = 7;
+					notice = 7;
 					break;
 
 				case 3:
 					g_OS_up_status = 3;
-					msg = 8;
+					notice = 8;
 					break;
 
 				case 5:
 					g_OS_up_status = 5;
-					msg = 9;
+					notice = 9;
 					break;
 			}
 
-			InfoDlg dlg = new InfoDlg(msg, "modecabg.bmp");
+			InfoDlg dlg = new InfoDlg(notice, "modecabg.bmp");
 			dlg.ShowDialog();
 
 			this.Close();

@@ -65,37 +65,37 @@ namespace Chic_Main
                     read_data.Close();
                     // Entries are split only on '\r'. The '\n' left at the start of each entry is
                     // removed by Trim before the key is matched.
-                    string[] data1 = str_data.Split(new char[] { '\r' });
-                    string[] data2;
-                    foreach (string aa in data1)
+                    string[] entries = str_data.Split(new char[] { '\r' });
+                    string[] fields;
+                    foreach (string entry in entries)
                     {
                         // Only the first colon ends the key. A value that holds another colon,
                         // such as a drive path, keeps just its text up to that colon.
-                        data2 = aa.Split(new char[] { ':' });
-                        // Unknown keys are ignored. A known key with no colon makes data2[1]
+                        fields = entry.Split(new char[] { ':' });
+                        // Unknown keys are ignored. A known key with no colon makes fields[1]
                         // throw, and any parse failure resets the whole file to defaults.
-                        switch (data2[0].Trim())
+                        switch (fields[0].Trim())
                         {
                             case "StartShellFlag":       // 1:呼叫navi(裝置儲存位置) 2:呼叫navi(指定路徑) 3:自行開機 4:停用自動開機
-                                g_setting_info.StartShellFlag = Convert.ToInt32(data2[1].Trim());
+                                g_setting_info.StartShellFlag = Convert.ToInt32(fields[1].Trim());
                                 break;
                             case "StartShellPath":      // 呼叫navi(指定路徑候) 執行命令
-                                g_setting_info.StartShellPath = data2[1].Trim();
+                                g_setting_info.StartShellPath = fields[1].Trim();
                                 break;
                             case "pathNavi":          // navi執行檔指定路徑
-                                g_setting_info.pathNavi = data2[1].Trim();
+                                g_setting_info.pathNavi = fields[1].Trim();
                                 break;
                             case "Paging":              // 1:顯示下一個執行項目按鈕 0:安檢時隱藏下一個執行項目按鈕
-                                g_setting_info.Paging = Convert.ToInt32(data2[1].Trim());
+                                g_setting_info.Paging = Convert.ToInt32(fields[1].Trim());
                                 break;
                             case "Mute":              // 1:靜音開啟(禁止Wave和Notification事件) 0:靜音關閉
-                                g_setting_info.Mute = Convert.ToInt32(data2[1].Trim());
+                                g_setting_info.Mute = Convert.ToInt32(fields[1].Trim());
                                 break;
                             case "SpeakerMute":         // 1:靜音開啟(關閉喇叭) 0:靜音關閉
-                                g_setting_info.SpeakerMute = Convert.ToInt32(data2[1].Trim());
+                                g_setting_info.SpeakerMute = Convert.ToInt32(fields[1].Trim());
                                 break;
                             case "FMT":                 // 0:關閉發射 1:開啟發射
-                                g_setting_info.FMT = Convert.ToInt32(data2[1].Trim());
+                                g_setting_info.FMT = Convert.ToInt32(fields[1].Trim());
                                 break;
                             case "FMT_freq":            // 發射頻率設定
                                 try
@@ -103,8 +103,8 @@ namespace Chic_Main
                                     // The value is parsed only to check that it is numeric. The
                                     // text itself is what gets stored, so it is written back
                                     // exactly as it was read.
-                                    Convert.ToDouble(data2[1].Trim());
-                                    g_setting_info.FMT_freq = data2[1].Trim();
+                                    Convert.ToDouble(fields[1].Trim());
+                                    g_setting_info.FMT_freq = fields[1].Trim();
                                 }
                                 catch
                                 {
@@ -115,13 +115,13 @@ namespace Chic_Main
                                 }
                                 break;
                             case "Volume":            // 音量記錄
-                                g_setting_info.Volume = Convert.ToInt32(data2[1].Trim());
+                                g_setting_info.Volume = Convert.ToInt32(fields[1].Trim());
                                 break;
                             case "Brightness":            // 亮度記錄
-                                g_setting_info.Brightness = Convert.ToInt32(data2[1].Trim());
+                                g_setting_info.Brightness = Convert.ToInt32(fields[1].Trim());
                                 break;
                             case "WavClick":            // 啟動系統音效 1:ON 0:OFF
-                                g_setting_info.WavClick = Convert.ToInt32(data2[1].Trim());
+                                g_setting_info.WavClick = Convert.ToInt32(fields[1].Trim());
                                 break;
                         }
                     }
@@ -178,7 +178,7 @@ namespace Chic_Main
         // 重設系統設定
         public void ResetConf()
         {
-            FileStream file_path = null;
+            FileStream file_stream = null;
             try
             {
                 DirectoryInfo d_info = new DirectoryInfo(g_setting_info.SDpath);
@@ -198,14 +198,14 @@ namespace Chic_Main
                         DeleteFile(fileinfo.FullName);
                         System.Threading.Thread.Sleep(100);
                     }
-                    file_path = new FileStream(g_data_path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
-                    BinaryWriter file_list = new BinaryWriter(file_path, Encoding.Default);
+                    file_stream = new FileStream(g_data_path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+                    BinaryWriter file_writer = new BinaryWriter(file_stream, Encoding.Default);
                     // Writes the same defaults that ReadConf assigns when the card is absent.
                     // BinaryWriter.Write(string) puts a length prefix before the text, so the file
                     // can only be read back with BinaryReader.ReadString, not as plain text.
-                    file_list.Write("StartShellFlag : 4\r\nStartShellPath : " + g_setting_info.Flashpath + "\\Apps\\Chic_Main.exe\r\npathNavi : " + g_setting_info.SDpath + "\\SpeedNavi_Gini\\Bin\\GiNi_CAV.exe\r\nPaging : 1\r\nMute : 0\r\nSpeakerMute : 0\r\nFMT : 0\r\nFMT_freq : 95.4\r\nVolume : 7\r\nBrightness : 20\r\nWavClick : 1");
-                    file_list.Close();
-                    file_path.Close();
+                    file_writer.Write("StartShellFlag : 4\r\nStartShellPath : " + g_setting_info.Flashpath + "\\Apps\\Chic_Main.exe\r\npathNavi : " + g_setting_info.SDpath + "\\SpeedNavi_Gini\\Bin\\GiNi_CAV.exe\r\nPaging : 1\r\nMute : 0\r\nSpeakerMute : 0\r\nFMT : 0\r\nFMT_freq : 95.4\r\nVolume : 7\r\nBrightness : 20\r\nWavClick : 1");
+                    file_writer.Close();
+                    file_stream.Close();
                     // Reloads on the next UI tick rather than calling ReadConf here, because
                     // ReadConf itself calls ResetConf on failure and a direct call could loop
                     // while the card keeps failing.
@@ -218,8 +218,8 @@ namespace Chic_Main
             catch
             {
                 // A failed write leaves the file free for the next one.
-                if (file_path != null)
-                    file_path.Close();
+                if (file_stream != null)
+                    file_stream.Close();
             }
         }
 
@@ -244,7 +244,7 @@ namespace Chic_Main
                 {
                     d_info.Create();
                 }
-                FileStream file_path = null;
+                FileStream file_stream = null;
                 try
                 {
                     FileInfo fileinfo = new FileInfo(g_data_path);
@@ -254,16 +254,16 @@ namespace Chic_Main
                         System.Threading.Thread.Sleep(100);
                     }
                     string wsetdata = "StartShellFlag : " + g_setting_info.StartShellFlag.ToString() + "\r\nStartShellPath : " + g_setting_info.StartShellPath + "\r\npathNavi : " + g_setting_info.pathNavi + "\r\nPaging : " + g_setting_info.Paging.ToString() + "\r\nMute : " + g_setting_info.Mute.ToString() + "\r\nSpeakerMute : " + g_setting_info.SpeakerMute.ToString() + "\r\nFMT : " + g_setting_info.FMT.ToString() + "\r\nFMT_freq : " + g_setting_info.FMT_freq + "\r\nVolume : " + g_setting_info.Volume.ToString() + "\r\nBrightness : " + g_setting_info.Brightness.ToString() + "\r\nWavClick : " + g_setting_info.WavClick.ToString();
-                    file_path = new FileStream(g_data_path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
-                    BinaryWriter file_list = new BinaryWriter(file_path, Encoding.Default);
-                    file_list.Write(wsetdata);
-                    file_list.Close();
-                    file_path.Close();
+                    file_stream = new FileStream(g_data_path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+                    BinaryWriter file_writer = new BinaryWriter(file_stream, Encoding.Default);
+                    file_writer.Write(wsetdata);
+                    file_writer.Close();
+                    file_stream.Close();
                 }
                 catch
                 {
-                    if (file_path != null)
-                        file_path.Close();
+                    if (file_stream != null)
+                        file_stream.Close();
                 }
             }
         }

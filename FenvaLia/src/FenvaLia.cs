@@ -938,10 +938,10 @@ namespace FenvaLia
 			{
                 FileStream fs		 = System.IO.File.Open(g_setinfo.g_setting_info.SDpath + "\\SysData\\config.dat", System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None );
 				BinaryReader binReader = new BinaryReader(fs, System.Text.Encoding.ASCII);
-                String mystring = binReader.ReadString();
+                String str_data = binReader.ReadString();
                 binReader.Close();
                 fs.Close();
-                String[] lines = mystring.Split('\r');
+                String[] lines = str_data.Split('\r');
                 foreach (String line in lines)
                 {
                     String[] strs = line.Split(':');

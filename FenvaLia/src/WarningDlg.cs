@@ -128,9 +128,9 @@ namespace FenvaLia
             timer1.Enabled = false;
             SaveCautionInfo();
             // The player receives this form, so the dialog is hidden rather than closed.
-            FenvaLia chic = new FenvaLia(this);
-            chic.StartPosition = FormStartPosition.Manual;
-            chic.Show();
+            FenvaLia player = new FenvaLia(this);
+            player.StartPosition = FormStartPosition.Manual;
+            player.Show();
             msg.Dispose();
             this.Text = "WarnlingDlg";
             this.Hide();
